@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MjCheckLobby : MonoBehaviour {
+
+	void OnEnable () {
+		MjHUD.inLobby (false);	
+	}
+
+	void OnDisable () {
+		MjHUD.inLobby (true);	
+	}
+}
