@@ -97,7 +97,7 @@ public class GameControl : MBehaviour {
 
     // 做移動判斷式
     void Update() {
-        if(m_State != GameState.StopMove || GameStates.m_Menu == GameStates.MenuState.Menu || GameStates.m_Mode == GameStates.GameMode.MainMenu)
+        if(m_State != GameState.StopMove || GameStates.m_Menu == GameStates.MenuState.Open || GameStates.m_Mode == GameStates.GameMode.No)
             return;
         TouchMove();
     }
@@ -2025,6 +2025,7 @@ public class GameControl : MBehaviour {
     #region Enum
 
     public enum GameState { Create, StopMove, Move, IsEliminateItem, Over };
+    public enum TextureState { MainCatBlue, Lokki, Sheep };
 
     #endregion
 }

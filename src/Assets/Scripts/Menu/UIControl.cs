@@ -280,7 +280,7 @@ public class UIControl : MonoBehaviour
 			Loading.Show(value);
 			P7ASave.instance.isPlayGame = false;
 			P7ASave.save();
-			if(GameControl.instantiate.m_PlayTexture != GameControl.TextureState.MainCatBlue)
+			if((int)GameControl.instantiate.m_PlayTexture != (int)GameControl.TextureState.MainCatBlue)
 			{
 				MasterAudio.ChangePlaylistByName("BGM", true);
 			}

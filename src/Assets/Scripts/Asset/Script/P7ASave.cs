@@ -4,6 +4,7 @@ using GameSecurity;
 
 public class P7ASave 
 {
+	public enum CheatType { PeekingCheat, PickingCheat, SpecialCheat }
 	private static P7ASave _instance;
 	
 	public string playerID;

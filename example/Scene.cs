@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using DarkTonic.MasterAudio;
+using ZallaDexLogin;
+
+// The host's part of Unity: builds the "loading" and "Main" scenes as Unity would load them, runs frames,
+// delivers taps and swipes and shows the screen as text. The tests build and drive the game through it too.
+public static class Scene
+{
+	public const float Frame = 0.02f;
+	public static string playerName = "Player";
+
+	// loading scene: the start and the HUD
+	public static P7AHUD hud;
+	public static LobbyUI lobby;
+	public static SettingUI menu;
+	public static SelectPanel select;
+	public static NewAtvice atvice;
+	public static NewMail mail;
+	public static ConfirmationWindow confirm;
+	public static TextEffect effects;
+	// Main scene: the game
+	public static GameControl game;
+	public static UIControl ui;
+
+	static readonly string[] s_BoxColors = { "EEE4DA", "EDE0C8", "F2B179", "F59563", "F67C5F", "F65E3B", "EDCF72", "EDCC61", "EDC850", "EDC53F", "EDC22E", "B784AB", "AA60A6", "8E44AD", "6C3483", "3C3A32" };
+
+	public static void Setup(string name)
+	{
+		playerName = name;
+		Engine.RegisterResource("Box", MakeBox());
+		Engine.RegisterResource("SVN_Art_PNG/Alto_Head", new Texture2D(64, 64));
+		Engine.RegisterScene("loading", BuildLoading);
+		Engine.RegisterScene("Main", BuildMain);
+	}
+
+	// a fresh machine: engine, PlayerPrefs, server and the game's static state
+	public static void Reset(int seed)
+	{
+		Engine.Reset();
+		PlayerPrefs.DeleteAll();
+		GameServer.Reset();
+		P7ASave.Reset();
+		UnityEngine.Random.InitState(seed);
+		MasterAudio.playedSounds.Clear();
+		GameStates.m_Menu = GameStates.MenuState.Open;
+		GameStates.m_Mode = GameStates.GameMode.No;
+		UnlockBoot.m_LokkiUnLock = UnlockBoot.m_SheepUnLock = false;
+		NewAtvice.Trophy = null;
+		NewAtvice.Daily = NewAtvice.VipTrophy = null;
+	}
+
+	// loads the "loading" scene and runs the start until the game is on the screen
+	public static void Boot()
+	{
+		SceneManager.LoadScene("loading");
+		Frames(30);
+	}
+
+	static Box MakeBox()
+	{
+		GameObject go = new GameObject("Box");
+		go.SetActive(false);
+		go.AddComponent<UISprite>();
+		go.AddComponent<BoxCollider>();
+		Fill(go.AddComponent<Box>());
+		return go.GetComponent<Box>();
+	}
+
+	static void BuildLoading()
+	{
+		GameObject root = new GameObject("UI Root");
+		root.AddComponent<P7ALoading>().m_PlayerName = playerName;
+		hud = root.AddComponent<P7AHUD>();
+		lobby = Add<LobbyUI>(root, "Lobby");
+		lobby.gameObject.SetActive(false);
+		menu = Add<SettingUI>(root, "Menu");
+		menu.gameObject.SetActive(false);
+		select = Add<SelectPanel>(root, "SelectPanel");
+		select.gameObject.SetActive(false);
+		atvice = Add<NewAtvice>(root, "NewAtvice");
+		mail = Add<NewMail>(root, "NewMail");
+		confirm = Add<ConfirmationWindow>(root, "ConfirmationWindow");
+		effects = Add<TextEffect>(root, "TextEffect");
+		Add<Loading>(root, "Loading");
+
+		hud.lobby = lobby.gameObject;
+		lobby.m_MenuUI = menu;
+		lobby.m_SelectUI = select;
+		lobby.m_BG = new UISprite[] { Add<UISprite>(lobby.gameObject, "m_BG0"), Add<UISprite>(lobby.gameObject, "m_BG1"), Add<UISprite>(lobby.gameObject, "m_BG2") };
+		lobby.m_ModeScrollView = ScrollList(lobby.gameObject, "m_ModeScrollView", 600);
+		lobby.m_TypeScrollView = ScrollList(lobby.gameObject, "m_TypeScrollView", 280);
+		Fill(menu);
+		hud.mailPanel = mail.m_MailPanel = menu.m_MailPanel;
+		hud.checkinPanel = menu.m_CheckinPanel;
+		atvice.m_TrophyPanel = menu.m_TrophyPanel;
+		atvice.m_DailyPanel = menu.m_DailyPanel;
+		foreach (Component c in new Component[] { hud, lobby, select, atvice, mail, confirm, effects }) Fill(c);
+	}
+
+	static UIPanel ScrollList(GameObject parent, string name, float itemWidth)
+	{
+		UIPanel panel = Add<UIPanel>(Child(parent, name + "Holder"), name);
+		panel.gameObject.AddComponent<UIScrollView>().itemWidth = itemWidth;
+		return panel;
+	}
+
+	static void BuildMain()
+	{
+		new GameObject("GameStates").AddComponent<GameStates>();
+		GameObject root = new GameObject("Game");
+		game = root.AddComponent<GameControl>();
+		ui = Add<UIControl>(root, "UI");
+		ui.gameObject.SetActive(false);
+		game.m_UIControl = ui;
+		lobby.m_GameControl = game;
+		ui.m_MenuUI = menu;
+		ui.m_RankPanel = menu.m_RankPanel;
+		ui.m_ShopPanel = menu.m_ShopPanel;
+		ui.m_DailyPanel = menu.m_DailyPanel;
+		ui.m_TrophyPanel = menu.m_TrophyPanel;
+		ui.m_StartBtn = Child(Child(root, "StartPanel"), "m_StartBtn");
+		GameObject over = Child(root, "OverPanel");
+		ui.m_OverBtn = Child(over, "m_OverBtn");
+		ui.m_OverScoreTxt = Add<UILabel>(over, "m_OverScoreTxt");
+		ui.m_OverBestScoreTxt = Add<UILabel>(over, "m_OverBestScoreTxt");
+		over.SetActive(false);
+		ui.m_ContinueGamePanel = Child(root, "ContinueGamePanel");
+		ui.m_ContinueGameTimeTxt = Add<UILabel>(ui.m_ContinueGamePanel, "m_ContinueGameTimeTxt");
+		ui.m_ContinueGameTxt = Add<UILabel>(ui.m_ContinueGamePanel, "m_ContinueGameTxt");
+		ui.m_ContinueGameGemValue = Add<UILabel>(ui.m_ContinueGamePanel, "m_ContinueGameGemValue");
+		ui.m_YesBtn = Child(ui.m_ContinueGamePanel, "m_YesBtn");
+		ui.m_NoBtn = Child(ui.m_ContinueGamePanel, "m_NoBtn");
+		ui.m_ContinueGamePanel.SetActive(false);
+		game.m_EliminateCloseBtn = Child(Child(root, "EliminatePanel"), "m_EliminateCloseBtn");
+		game.m_EliminateCloseBtn.transform.parent.gameObject.SetActive(false);
+		game.m_BoxParent = Child(root, "Boxes").transform;
+		game.m_BoxWindows = new UISprite[4];
+		for (int i = 0; i < 4; i++) game.m_BoxWindows[i] = Add<UISprite>(root, "m_BoxWindow" + i);
+		game.m_Effect = new FX[5];
+		for (int i = 0; i < 5; i++)
+		{
+			game.m_Effect[i] = Add<FX>(root, "m_Effect" + i);
+			game.m_Effect[i].lifeTime = 1.5f;
+			Fill(game.m_Effect[i]);
+			game.m_Effect[i].gameObject.SetActive(false);
+		}
+		game.m_BoxColor = new Color[16];
+		for (int i = 0; i < 16; i++)
+			game.m_BoxColor[i] = new Color(Convert.ToInt32(s_BoxColors[i].Substring(0, 2), 16) / 255f, Convert.ToInt32(s_BoxColors[i].Substring(2, 2), 16) / 255f, Convert.ToInt32(s_BoxColors[i].Substring(4, 2), 16) / 255f);
+		game.m_BoxValueColor = new Color[] { new Color(0.47f, 0.43f, 0.4f), Color.white };
+		game.m_WarnCurve = new AnimationCurve(new Keyframe(0, 1), new Keyframe(1, 0));
+		Fill(ui);
+		Fill(game);
+		game.m_UnLockControl.gameObject.SetActive(false);
+	}
+
+	public static T Add<T>(GameObject parent, string name) where T : Component
+	{
+		return Child(parent, name).AddComponent<T>();
+	}
+
+	public static GameObject Child(GameObject parent, string name)
+	{
+		GameObject go = new GameObject(name);
+		go.AddComponent<BoxCollider>();
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	// fills every public field of a scene component that the scene left empty with a new child object
+	public static void Fill(Component c)
+	{
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			Type t = f.FieldType;
+			if (f.GetValue(c) != null || f.IsDefined(typeof(HideInInspector))) continue;
+			if (t == typeof(AnimationCurve)) f.SetValue(c, new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)));
+			else if (t.IsArray && IsSceneType(t.GetElementType()))
+			{
+				Array a = Array.CreateInstance(t.GetElementType(), 1);
+				a.SetValue(Make(c, t.GetElementType(), f.Name + "0"), 0);
+				f.SetValue(c, a);
+			}
+			else if (IsSceneType(t)) f.SetValue(c, Make(c, t, f.Name));
+		}
+	}
+
+	static bool IsSceneType(Type t)
+	{
+		return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
+	}
+
+	static object Make(Component owner, Type t, string name)
+	{
+		GameObject go = Child(owner.gameObject, name);
+		if (t == typeof(GameObject)) return go;
+		if (t == typeof(Transform)) return go.transform;
+		Component c = go.AddComponent(t);
+		if (t.Assembly == typeof(GameControl).Assembly) Fill(c);
+		return c;
+	}
+
+	public static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++) Engine.Step(Frame);
+	}
+
+	// runs frames until the tiles have stopped moving
+	public static void Settle()
+	{
+		Frames(2);
+		for (int i = 0; i < 200 && (game.m_State == GameControl.GameState.Move || Engine.CoroutineCount<Box>() > 0); i++) Frames(1);
+	}
+
+	public static void Swipe(string direction)
+	{
+		Vector2 from = new Vector2(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2);
+		Vector2 d = direction == "up" ? new Vector2(0, 200) : direction == "down" ? new Vector2(0, -200) : direction == "left" ? new Vector2(-200, 0) : new Vector2(200, 0);
+		Engine.SetTouches(new Touch(TouchPhase.Began, from));
+		Frames(1);
+		Engine.SetTouches(new Touch(TouchPhase.Moved, from + d));
+		Frames(1);
+		Engine.SetTouches(new Touch(TouchPhase.Ended, from + d));
+		Frames(1);
+		Engine.SetTouches();
+		Settle();
+	}
+
+	public static bool Tap(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null || !UICamera.Tap(go)) return false;
+		Frames(30);
+		return true;
+	}
+
+	static readonly float[] s_Spacing = { 160, 135, 115, 87 };
+
+	// the tiles as the player sees them: values, ? for hidden tiles, . for empty cells
+	public static string[,] Board()
+	{
+		int size = new[] { 4, 5, 6, 8 }[game.m_Size];
+		float step = s_Spacing[game.m_Size], first = -step * (size - 1) / 2;
+		string[,] cells = new string[size, size];
+		for (int i = 0; i < game.m_BoxParent.childCount; i++)
+		{
+			Box box = game.m_BoxParent.GetChild(i).GetComponent<Box>();
+			if (!box.gameObject.activeInHierarchy) continue;
+			int x = Mathf.RoundToInt((box.transform.localPosition.x - first) / step);
+			int y = Mathf.RoundToInt((-first - box.transform.localPosition.y) / step);
+			cells[y, x] = box.m_QuesSpr.gameObject.activeSelf ? "?" : box.m_ValueTxt.gameObject.activeSelf ? box.m_ValueTxt.text : box.m_ChangeValue.text;
+		}
+		return cells;
+	}
+
+	public static string Screen()
+	{
+		StringBuilder s = new StringBuilder();
+		if (lobby.gameObject.activeInHierarchy) s.AppendLine("[lobby] " + lobby.m_ScoreTitle.text + " " + lobby.m_BestScoreTxt.text + "  " + lobby.m_LevelTitle.text + " " + lobby.m_BestLevelTxt.text);
+		if (game != null && game.gameObject.activeInHierarchy && ui.gameObject.activeInHierarchy)
+		{
+			s.AppendLine(ui.m_NowScoreTitle.text + " " + ui.m_NowScoreTxt.text + "   " + ui.m_MaxScoreTitle.text + " " + ui.m_MaxScoreTxt.text + "   TIME " + ui.m_GameTimeTxt.text + "   GEM " + P7ASave.instance.gem);
+			string[,] cells = Board();
+			for (int y = 0; y < cells.GetLength(0); y++)
+			{
+				for (int x = 0; x < cells.GetLength(1); x++) s.Append((cells[y, x] ?? ".").PadLeft(6));
+				s.AppendLine();
+			}
+		}
+		if (ui != null && ui.m_ContinueGamePanel.activeInHierarchy) s.AppendLine("[continue] " + ui.m_ContinueGameTxt.text + " for " + ui.m_ContinueGameGemValue.text + " gem(s), " + ui.m_ContinueGameTimeTxt.text + " s   (tap m_YesBtn / m_NoBtn)");
+		if (ui != null && ui.m_OverBtn.activeInHierarchy) s.AppendLine("[game over] " + ui.m_OverScoreTxt.text + "  " + ui.m_OverBestScoreTxt.text + "   (tap m_OverBtn)");
+		if (confirm.gameObject.activeInHierarchy) s.AppendLine("[confirm] " + confirm.message.text + "   (tap yesButton / noButton)");
+		if (effects.noticeLabel.gameObject.activeInHierarchy) s.AppendLine("[notice] " + effects.noticeLabel.text);
+		return s.ToString();
+	}
+}

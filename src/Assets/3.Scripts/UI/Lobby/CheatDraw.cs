@@ -1,0 +1,1 @@
+public enum CheatDraw { character, circle, bamboo, wind, flower, none }

@@ -1,0 +1,4 @@
+public interface IRadioSwitch {
+
+	void SetPanel(int idx);
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MBehaviour : MonoBehaviour {
+
+	public void SetActive(bool value){
+		gameObject.SetActive(value);
+	}
+}

@@ -1,0 +1,1 @@
+public enum InGameCurrency { coin, credit, gem, tickC, tickG }

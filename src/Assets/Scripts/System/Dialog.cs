@@ -1,0 +1,5 @@
+public class Dialog {
+
+	public string content;
+	public GenericCallback<bool> callback;
+}

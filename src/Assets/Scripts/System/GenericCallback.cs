@@ -1,0 +1,1 @@
+public delegate void GenericCallback<T>(T value);

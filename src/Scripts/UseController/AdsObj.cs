@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AdsObj : MonoBehaviour {
+
+	public void Open(){
+		gameObject.SetActive(true);
+	}
+}

@@ -1,0 +1,1 @@
+public enum FriendPanelType { Battle, Existing, Invite, Search }
