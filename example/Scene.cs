@@ -123,9 +123,9 @@ public static class Scene
 		ui.m_ShopPanel = menu.m_ShopPanel;
 		ui.m_DailyPanel = menu.m_DailyPanel;
 		ui.m_TrophyPanel = menu.m_TrophyPanel;
-		ui.m_StartBtn = Child(Child(root, "StartPanel"), "m_StartBtn");
+		ui.m_StartBtn = Button(Child(root, "StartPanel"), "m_StartBtn");
 		GameObject over = Child(root, "OverPanel");
-		ui.m_OverBtn = Child(over, "m_OverBtn");
+		ui.m_OverBtn = Button(over, "m_OverBtn");
 		ui.m_OverScoreTxt = Add<UILabel>(over, "m_OverScoreTxt");
 		ui.m_OverBestScoreTxt = Add<UILabel>(over, "m_OverBestScoreTxt");
 		over.SetActive(false);
@@ -133,10 +133,10 @@ public static class Scene
 		ui.m_ContinueGameTimeTxt = Add<UILabel>(ui.m_ContinueGamePanel, "m_ContinueGameTimeTxt");
 		ui.m_ContinueGameTxt = Add<UILabel>(ui.m_ContinueGamePanel, "m_ContinueGameTxt");
 		ui.m_ContinueGameGemValue = Add<UILabel>(ui.m_ContinueGamePanel, "m_ContinueGameGemValue");
-		ui.m_YesBtn = Child(ui.m_ContinueGamePanel, "m_YesBtn");
-		ui.m_NoBtn = Child(ui.m_ContinueGamePanel, "m_NoBtn");
+		ui.m_YesBtn = Button(ui.m_ContinueGamePanel, "m_YesBtn");
+		ui.m_NoBtn = Button(ui.m_ContinueGamePanel, "m_NoBtn");
 		ui.m_ContinueGamePanel.SetActive(false);
-		game.m_EliminateCloseBtn = Child(Child(root, "EliminatePanel"), "m_EliminateCloseBtn");
+		game.m_EliminateCloseBtn = Button(Child(root, "EliminatePanel"), "m_EliminateCloseBtn");
 		game.m_EliminateCloseBtn.transform.parent.gameObject.SetActive(false);
 		game.m_BoxParent = Child(root, "Boxes").transform;
 		game.m_BoxWindows = new UISprite[4];
@@ -162,6 +162,14 @@ public static class Scene
 	public static T Add<T>(GameObject parent, string name) where T : Component
 	{
 		return Child(parent, name).AddComponent<T>();
+	}
+
+	// a button or panel: a sprite that takes touches
+	public static GameObject Button(GameObject parent, string name)
+	{
+		GameObject go = Child(parent, name);
+		go.AddComponent<UISprite>();
+		return go;
 	}
 
 	public static GameObject Child(GameObject parent, string name)
@@ -197,8 +205,8 @@ public static class Scene
 
 	static object Make(Component owner, Type t, string name)
 	{
+		if (t == typeof(GameObject)) return Button(owner.gameObject, name);
 		GameObject go = Child(owner.gameObject, name);
-		if (t == typeof(GameObject)) return go;
 		if (t == typeof(Transform)) return go.transform;
 		Component c = go.AddComponent(t);
 		if (t.Assembly == typeof(GameControl).Assembly) Fill(c);
