@@ -27,12 +27,13 @@ namespace ZallaDexLogin
 		{
 			Do(() =>
 			{
-				nick = (nick ?? "").Split('|')[0].Trim();
-				if (nick == "")
+				// a nick may carry the player's title after '|', as the maker's server keeps it
+				string name = (nick ?? "").Split('|')[0].Trim();
+				if (name == "")
 					throw new Refused("empty nick");
-				Account a = accounts.Find(x => x.nick == nick);
+				Account a = accounts.Find(x => x.nick.Split('|')[0] == name);
 				if (a == null)
-					accounts.Add(a = new Account { id = 100000001 + accounts.Count, nick = nick });
+					accounts.Add(a = new Account { id = 100000001 + accounts.Count, nick = nick.Trim() });
 				a.login = ServerTime;
 				CheckIn(a);
 				Session(a);
