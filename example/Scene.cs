@@ -94,12 +94,19 @@ public static class Scene
 		lobby.m_BG = new UISprite[] { Add<UISprite>(lobby.gameObject, "m_BG0"), Add<UISprite>(lobby.gameObject, "m_BG1"), Add<UISprite>(lobby.gameObject, "m_BG2") };
 		lobby.m_ModeScrollView = ScrollList(lobby.gameObject, "m_ModeScrollView", 600);
 		lobby.m_TypeScrollView = ScrollList(lobby.gameObject, "m_TypeScrollView", 280);
+		foreach (FieldInfo f in typeof(SettingUI).GetFields())
+		{
+			if (f.FieldType != typeof(GameObject) || !f.Name.EndsWith("Panel")) continue;
+			f.SetValue(menu, Button(root, f.Name));
+			((GameObject)f.GetValue(menu)).SetActive(false);
+		}
 		Fill(menu);
 		hud.mailPanel = mail.m_MailPanel = menu.m_MailPanel;
 		hud.checkinPanel = menu.m_CheckinPanel;
 		atvice.m_TrophyPanel = menu.m_TrophyPanel;
 		atvice.m_DailyPanel = menu.m_DailyPanel;
 		foreach (Component c in new Component[] { hud, lobby, select, atvice, mail, confirm, effects }) Fill(c);
+		foreach (GameObject badge in new[] { atvice.m_NewTrophyMask[0], atvice.m_NewDailyMask[0], mail.m_NewMailMask[0] }) badge.SetActive(false);
 	}
 
 	static UIPanel ScrollList(GameObject parent, string name, float itemWidth)
