@@ -73,6 +73,7 @@ public class NewAtvice : MonoBehaviour
                         MasterAudio.PlaySoundAndForget("NewMail");
                     }
 				}
+				getWarning = true;
 				break;
 			}
 		}
@@ -96,6 +97,7 @@ public class NewAtvice : MonoBehaviour
                         MasterAudio.PlaySoundAndForget("NewMail");
                     }
 				}
+				getWarning = true;
 				break;
 			}
 		}

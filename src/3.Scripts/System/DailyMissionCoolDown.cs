@@ -28,7 +28,7 @@ public class DailyMissionCoolDown : MonoBehaviour
 			m_NowTime = ZallaDexLogin.GameServer.ServerTime.ToString("yyyy MM dd HH mm ss");
 			System.DateTime _ServerUpdate = new System.DateTime();
 
-			if( ZallaDexLogin.GameServer.ServerTime.Hour > 14)
+			if( ZallaDexLogin.GameServer.ServerTime.Hour >= 14)
 				_ServerUpdate = new System.DateTime(ZallaDexLogin.GameServer.ServerTime.Year, ZallaDexLogin.GameServer.ServerTime.Month, ZallaDexLogin.GameServer.ServerTime.Day, 14, 0, 0 ).AddDays(1);
 			else
 				_ServerUpdate = new System.DateTime(ZallaDexLogin.GameServer.ServerTime.Year, ZallaDexLogin.GameServer.ServerTime.Month, ZallaDexLogin.GameServer.ServerTime.Day, 14, 0, 0);
