@@ -304,6 +304,8 @@ namespace UnityEngine
 		{
 			object mapped;
 			if (v is Object && map.TryGetValue(v, out mapped)) return mapped;
+			EventDelegate d = v as EventDelegate;
+			if (d != null) return new EventDelegate((MonoBehaviour)MapValue(d.target, map), d.methodName);
 			Array a = v as Array;
 			if (a != null && a.Rank == 1)
 			{
