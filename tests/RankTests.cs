@@ -192,6 +192,7 @@ public class RankTests : GameTest
 		Scene.ui.m_DailyPanel = Scene.atvice.m_DailyPanel = Panel("DailyPanel");
 		GoUtil.SetActive(Scene.atvice.m_NewTrophyMask, false);
 		GoUtil.SetActive(Scene.atvice.m_NewDailyMask, false);
+		MasterAudio.playedSounds.Clear();
 		return t;
 	}
 
