@@ -45,8 +45,11 @@ public static class Scene
 		PlayerPrefs.DeleteAll();
 		GameServer.Reset();
 		P7ASave.Reset();
+		SystemSettings.SettingData.Reset();
+		TextLocalization.Language.Reset();
 		UnityEngine.Random.InitState(seed);
 		MasterAudio.playedSounds.Clear();
+		MasterAudio.MasterVolume = MasterAudio.PlaylistMasterVolume = 1f;
 		GameStates.m_Menu = GameStates.MenuState.Open;
 		GameStates.m_Mode = GameStates.GameMode.No;
 		UnlockBoot.m_LokkiUnLock = UnlockBoot.m_SheepUnLock = false;
@@ -94,7 +97,16 @@ public static class Scene
 		lobby.m_BG = new UISprite[] { Add<UISprite>(lobby.gameObject, "m_BG0"), Add<UISprite>(lobby.gameObject, "m_BG1"), Add<UISprite>(lobby.gameObject, "m_BG2") };
 		lobby.m_ModeScrollView = ScrollList(lobby.gameObject, "m_ModeScrollView", 600);
 		lobby.m_TypeScrollView = ScrollList(lobby.gameObject, "m_TypeScrollView", 280);
+		// the panels the menu opens: closed objects of the scene beside the menu, not inside it
+		foreach (FieldInfo f in typeof(SettingUI).GetFields())
+		{
+			if (!f.Name.EndsWith("Panel")) continue;
+			f.SetValue(menu, Child(root, f.Name));
+			((GameObject)f.GetValue(menu)).SetActive(false);
+		}
 		Fill(menu);
+		foreach (UISlider slider in new UISlider[] { menu.m_SpeedValue, menu.m_SoundValue, menu.m_MusicValue })
+			slider.onChange.Add(new EventDelegate(menu, "SetOther"));
 		hud.mailPanel = mail.m_MailPanel = menu.m_MailPanel;
 		hud.checkinPanel = menu.m_CheckinPanel;
 		atvice.m_TrophyPanel = menu.m_TrophyPanel;

@@ -21,6 +21,11 @@ namespace TextLocalization
 				m_Table[table.getKeyAt(i)] = table[i].Value;
 		}
 
+		public static void Reset()
+		{
+			m_Table.Clear();
+		}
+
 		// made as FriendButt makes its "last seen" label
 		public static string timeSince(DateTime time)
 		{

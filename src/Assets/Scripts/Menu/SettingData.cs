@@ -20,5 +20,10 @@ namespace SystemSettings
 				return _instance;
 			}
 		}
+
+		public static void Reset ()
+		{
+			_instance = new SettingData ();
+		}
 	}
 }
