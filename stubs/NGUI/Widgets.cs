@@ -48,6 +48,14 @@ public class UIScrollView : MonoBehaviour
 		if (itemWidth > 0) x = Mathf.RoundToInt(x / itemWidth) * itemWidth;
 		panel.clipOffset = new Vector2(x, panel.clipOffset.y);
 	}
+
+	// a drag moves the panel and its clip region the other way, so the content moves under a fixed window
+	public void MoveRelative(Vector3 relative)
+	{
+		UIPanel panel = GetComponent<UIPanel>();
+		transform.localPosition += relative;
+		panel.clipOffset -= new Vector2(relative.x, relative.y);
+	}
 }
 
 public class UIToggle : MonoBehaviour

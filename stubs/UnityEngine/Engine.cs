@@ -304,6 +304,9 @@ namespace UnityEngine
 		{
 			object mapped;
 			if (v is Object && map.TryGetValue(v, out mapped)) return mapped;
+			// a serialized NGUI delegate is copied with its target pointed at the clone
+			EventDelegate d = v as EventDelegate;
+			if (d != null) return new EventDelegate(MapValue(d.target, map) as MonoBehaviour, d.methodName);
 			Array a = v as Array;
 			if (a != null && a.Rank == 1)
 			{

@@ -249,6 +249,8 @@ namespace ZallaDexLogin
 				case GuildAction.create:
 					if (string.IsNullOrEmpty(arg) || guilds.Any(x => x.name == arg) || Clerk(me) || me.guildID > 0 && role == Guild.Applicant)
 						throw new Refused("cannot create");
+					// the maker's server takes 10000 coins for a guild (P7A's client earns them first and charges gems)
+					Change(me.stats, "coin", -10000);
 					guilds.Add(g = new G { id = ++nextGuild, name = arg });
 					me.guildID = detailsID = g.id;
 					me.guildRole = Guild.GuildMaster;

@@ -104,7 +104,6 @@ public class GuildListPanel : MBehaviour
     }
     
     void Refresh() {
-        start = 0;
         for (int i=0; i<buttons.Length; i++) {
             if (i<GameServer.GuildSearched.Length)
                 buttons[i].Setup(GameServer.GuildSearched[i+start], canApply, showRank?1+i+start:0);
