@@ -5,8 +5,16 @@ using UnityEngine;
 
 public class EventDelegate
 {
+	// an argument set in the inspector
+	public class Parameter
+	{
+		public Object obj;
+		public Parameter(Object obj) { this.obj = obj; }
+	}
+
 	public MonoBehaviour target;
 	public string methodName { get; set; }
+	public Parameter[] parameters = new Parameter[0];
 
 	public EventDelegate(MonoBehaviour target, string methodName)
 	{
@@ -17,7 +25,7 @@ public class EventDelegate
 	public static void Execute(List<EventDelegate> list)
 	{
 		foreach (EventDelegate d in list.ToArray())
-			if (d.target != null) Engine.Send(d.target, d.methodName, null);
+			if (d.target != null) Engine.Send(d.target, d.methodName, d.parameters.Length > 0 ? d.parameters[0].obj : null);
 	}
 }
 

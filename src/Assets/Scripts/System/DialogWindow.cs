@@ -70,6 +70,7 @@ public class DialogWindow : MonoBehaviour {
         dialogStop.SetActive(false);
 
         speakerSprite.localPosition = speakerStartPos;
+        windowSprite.alpha = 1f;
         window.SetActive(true);
 
         while (timer < 1) {
