@@ -100,6 +100,8 @@ public static class Scene
 		atvice.m_TrophyPanel = menu.m_TrophyPanel;
 		atvice.m_DailyPanel = menu.m_DailyPanel;
 		foreach (Component c in new Component[] { hud, lobby, select, atvice, mail, confirm, effects }) Fill(c);
+		UIToggle[] themes = { select.m_NoneToggle, select.m_LokkiToggle, select.m_SheepToggle };
+		for (int i = 0; i < 3; i++) themes[i].gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(select, "SetTexture" + i));
 	}
 
 	static UIPanel ScrollList(GameObject parent, string name, float itemWidth)
