@@ -458,6 +458,7 @@ public class GameControl : MBehaviour {
     void CheckOnline(string err, string message) {
         if(err != null) {
             TextEffect.Notice(TextLocalization.Language.text("confirmResumeGame"));
+            m_UIControl.m_BackBoxBtn.GetComponent<BoxCollider>().enabled = true;
             m_State = GameState.StopMove;
         } else {
             ZallaDexLogin.GameServer.statsQuery(new ZallaDexLogin.StatsQuery(ZallaDexLogin.StatsAction.spend, "gem", (int)m_CostGem), CheckServer);
@@ -812,6 +813,7 @@ public class GameControl : MBehaviour {
 
             // 記錄上一步
             m_MoveScore = m_NowScore;
+            m_MoveBox = new long[m_MoveBox.GetLength(0), 4];
             int _idx = 0;
             for(int x = 0; x < m_Box.GetLength(0); x++) {
                 for(int y = 0; y < m_Box.GetLength(1); y++) {
