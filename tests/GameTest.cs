@@ -12,6 +12,7 @@ public abstract class GameTest : IDisposable
 	{
 		Scene.Reset(7);
 		Scene.Setup("Tester");
+		ZallaDexLogin.GameServer.Clock = () => new DateTime(2026, 12, 9, 10, 0, 0);
 	}
 
 	public virtual void Dispose()
