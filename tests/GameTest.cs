@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using SimpleJSON;
 using UnityEngine;
 using Xunit;
+using ZallaDexLogin;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -18,6 +20,13 @@ public abstract class GameTest : IDisposable
 	public virtual void Dispose()
 	{
 		Assert.Empty(Engine.errors);
+	}
+
+	// a player who played before, on another device: logs in and reports a game with these stats (the server's session is theirs)
+	protected static void Played(string nick, string stats)
+	{
+		GameServer.Login(nick, (e, j) => Assert.Null(e));
+		GameServer.reportBattle((JSONClass)JSONNode.Parse(stats), (e, j) => Assert.Null(e));
 	}
 
 	// the tile values on the screen, 0 for an empty cell and -1 for a hidden tile

@@ -18,13 +18,6 @@ public class HudTests : GameTest
 		GameServer.Clock = () => new DateTime(2024, 5, 1, hour, minute, 0);
 	}
 
-	// a player who played before: logs in and reports a game with these stats
-	static void Played(string nick, string stats)
-	{
-		GameServer.Login(nick, delegate { });
-		GameServer.reportBattle((JSONClass)JSONNode.Parse(stats), delegate { });
-	}
-
 	// a touch on a shown button; the game's clock runs on, so only two frames pass
 	static void Tap(Component c)
 	{

@@ -12,8 +12,7 @@ public class ModeTests : GameTest
 	// the account as earlier games and purchases left it on the server
 	static void Account(string stats, params string[] items)
 	{
-		GameServer.Login("Tester", (e, s) => { });
-		GameServer.reportBattle((JSONClass)JSONNode.Parse("{" + stats + "}"), (e, s) => { });
+		Played("Tester", "{" + stats + "}");
 		foreach (string item in items) GameServer.itemQuery(new ItemQuery(ItemAction.buy, item, 1), (e, s) => { });
 		GameServer.Release();
 	}

@@ -15,13 +15,6 @@ public class RankTests : GameTest
 	static void Ok(string e, string m) { Assert.Null(e); }
 	static void Ok(string e, JSONClass j) { Assert.Null(e); }
 
-	// another device: that player logs in and reports a game (this switches the server's session)
-	static void Report(string nick, string json)
-	{
-		GameServer.Login(nick, Ok);
-		GameServer.reportBattle((JSONClass)JSONNode.Parse(json), Ok);
-	}
-
 	// the server's own state of the logged-in player
 	static object Me()
 	{
@@ -92,9 +85,9 @@ public class RankTests : GameTest
 	public void TheLeaderboardListsTheDaysClassicScoresAndSwitchesBoards()
 	{
 		GameServer.Login("Tester", Ok);
-		Report("Ann", "{\"dailyGscore\":500,\"weekGscore\":900,\"weekGscore5\":70}");
+		Played("Ann", "{\"dailyGscore\":500,\"weekGscore\":900,\"weekGscore5\":70}");
 		GameServer.friendQuery(FriendAction.add, "100000001", Ok);
-		Report("Bob", "{\"dailyGscore\":8,\"dailyTlevel\":256}");
+		Played("Bob", "{\"dailyGscore\":8,\"dailyTlevel\":256}");
 		Scene.Boot();
 		GameServer.friendQuery(FriendAction.confirm, "100000002", Ok);
 		Play();
@@ -155,7 +148,7 @@ public class RankTests : GameTest
 	[Fact]
 	public void TheMovesBoardCountsMovesAndLongBoardsScroll()
 	{
-		for (int i = 0; i < 10; i++) Report("P" + i, "{\"dailyGscore\":" + (100 + i) + ",\"dailyMmove\":" + (99999 - 150 - i) + "}");
+		for (int i = 0; i < 10; i++) Played("P" + i, "{\"dailyGscore\":" + (100 + i) + ",\"dailyMmove\":" + (99999 - 150 - i) + "}");
 		Scene.Boot();
 		RankPanel p = Rank();
 		GameServer.Online = false;
@@ -238,7 +231,7 @@ public class RankTests : GameTest
 	[Fact]
 	public void ItemTrophiesGoToTheServerAFailureIsNoticedAndDailyBadgesStayLit()
 	{
-		Report("Tester", "{\"unlocklevel\":1,\"bestGL\":4096}");
+		Played("Tester", "{\"unlocklevel\":1,\"bestGL\":4096}");
 		GameServer.reportBattle((JSONClass)JSONNode.Parse("{\"unlocklevel\":2}"), Ok);
 		Scene.Boot();
 		TrophyPanel t = Trophies();
@@ -268,7 +261,7 @@ public class RankTests : GameTest
 	[Fact]
 	public void TheVipDailyRewardShowsItsStateAndCollectingCountsAVipDayDown()
 	{
-		Report("Tester", "{\"unlocklevel\":3}");
+		Played("Tester", "{\"unlocklevel\":3}");
 		Scene.Boot();
 		GameObject daily = Scene.ui.m_DailyPanel = Scene.atvice.m_DailyPanel = Panel("DailyPanel");
 		DailyVIPButt v = Scene.Add<DailyVIPButt>(daily, "DailyVIPButt");
