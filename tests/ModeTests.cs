@@ -51,13 +51,6 @@ public class ModeTests : GameTest
 		Tap(Scene.confirm.yesButton);
 	}
 
-	// the scene makes the menu's panels inside the menu; in the game they are shut panels of their own
-	static void Panel(GameObject panel)
-	{
-		panel.transform.SetParent(Scene.hud.transform, false);
-		panel.SetActive(false);
-	}
-
 	static string Cells() { return string.Join(" ", Scene.Board().Cast<string>().Select(c => c ?? ".")); }
 
 	static JSONNode Save() { return JSONNode.Parse(StringCipher.Decrypt(PlayerPrefs.GetString("data"))); }
@@ -143,7 +136,6 @@ public class ModeTests : GameTest
 		Scene.Swipe("left");
 		Assert.NotEqual(board, Cells());
 		long top = Values().Cast<long>().Max();
-		Panel(ui.m_RankPanel);
 		Tap(ui.m_RankBtn);
 		Assert.True(ui.m_RankPanel.activeInHierarchy);
 		ToLobby();
@@ -370,7 +362,6 @@ public class ModeTests : GameTest
 		for (int i = 0; i < 3; i++)
 		{
 			masks[i].SetActive(true);
-			Panel(panels[i]);
 			Tap(buttons[i]);
 			Assert.True(panels[i].activeInHierarchy);
 			Assert.False(masks[i].activeSelf);
