@@ -9,7 +9,7 @@ using ZallaDexLogin;
 
 // The host's part of Unity: builds the "loading" and "Main" scenes as Unity would load them, runs frames,
 // delivers taps and swipes and shows the screen as text. The tests build and drive the game through it too.
-public static class Scene
+public static partial class Scene
 {
 	public const float Frame = 0.02f;
 	public static string playerName = "Player";
@@ -36,6 +36,7 @@ public static class Scene
 		Engine.RegisterResource("SVN_Art_PNG/Alto_Head", new Texture2D(64, 64));
 		Engine.RegisterScene("loading", BuildLoading);
 		Engine.RegisterScene("Main", BuildMain);
+		Engine.RegisterScene("MjTable", BuildTable);
 	}
 
 	// a fresh machine: engine, PlayerPrefs, server and the game's static state
@@ -115,6 +116,9 @@ public static class Scene
 		foreach (GameObject badge in new[] { atvice.m_NewTrophyMask[0], atvice.m_NewDailyMask[0], mail.m_NewMailMask[0] }) badge.SetActive(false);
 		UIToggle[] themes = { select.m_NoneToggle, select.m_LokkiToggle, select.m_SheepToggle };
 		for (int i = 0; i < 3; i++) themes[i].gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(select, "SetTexture" + i));
+		BuildFriends(root);
+		BuildGuild(root);
+		BuildPanels(root);
 	}
 
 	static UIPanel ScrollList(GameObject parent, string name, float itemWidth)

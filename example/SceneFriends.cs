@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static partial class Scene
+{
+	static void BuildFriends(GameObject root)
+	{
+	}
+}
