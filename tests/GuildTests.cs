@@ -21,56 +21,16 @@ public class GuildTests : GameTest
 		typeof(GuildMemberItem).GetField("SelectedMember", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
 	}
 
-	// the start; then the window as a scene holds it (wired by method name), enabled by the host
+	// the start; then the player opens the menu and taps its guild button
 	void Open()
 	{
 		Scene.Boot();
-		GameObject w = Scene.Child(Scene.hud.gameObject, "GuildWindow");
-		w.SetActive(false);
-		gc = w.AddComponent<GuildControl>();
-		gc.GuildList = (list = Scene.Add<GuildListPanel>(w, "GuildList")).gameObject;
-		gc.MyGuild = (mine = Scene.Add<GuildPanel>(w, "MyGuild")).gameObject;
-		list.button = Row<GuildListItem>(list.gameObject, out list.myPanel, out list.panelTrans);
-		On(list.button.gameObject, list.button, "ShowDetails");
-		On(list.button.joinButton, list.button, "ApplytoJoin");
-		mine.button = Row<GuildMemberItem>(mine.memberTab = Scene.Child(mine.gameObject, "memberTab"), out mine.myPanel, out mine.panelTrans);
-		mine.button2 = Row<GuildMemberItem>(mine.applicantTab = Scene.Child(mine.gameObject, "applicantTab"), out mine.myPanel2, out mine.panelTrans2);
-		mine.button2.selected.gameObject.SetActive(false);
-		On(Scene.Button(mine.button2.gameObject, "accept"), mine.button2, "Accept");
-		On(Scene.Button(mine.button2.gameObject, "reject"), mine.button2, "Reject");
-		chat = Scene.Add<GuildChat>(mine.gameObject, "GuildChat");
-		foreach (Component c in new Component[] { gc, list, mine, chat }) Scene.Fill(c);
-		Input(list.search, list, "OnSearch");
-		Input(list.createName, list, "OnCreate");
-		Input(chat.myInput, chat, "OnInput");
-		On(list.cxlJoinButton, list, "CxlJoin");
-		foreach (string m in "Leave Disband Promote Demote Kick Transfer Switch2Member Switch2Applicant AddFriend".Split(' '))
-			On(mine.transform.Find(m.Replace("Switch2", "").Replace("Add", "").ToLower() + "Button").gameObject, mine, m);
-		On(Scene.Button(mine.mottoPanel, "ok"), mine, "UpdateMotto");
-		UIEventListener.Get(list.createButton).onClick = go => list.createPanel.SetActive(true);
-		UIEventListener.Get(mine.mottoButton).onClick = go => mine.mottoPanel.SetActive(true);
-		foreach (GameObject go in new[] { list.createPanel, list.detailsPanel, mine.mottoPanel, mine.applicantTab, chat.gameObject, gc.GuildList, gc.MyGuild }) go.SetActive(false);
-		w.SetActive(true);
-		Scene.Frames(2);
-	}
-
-	// a row template in a scrolled panel 3 list rows high
-	static T Row<T>(GameObject parent, out UIPanel p, out Transform t) where T : Component
-	{
-		t = (p = Scene.Add<UIPanel>(parent, "Scroll")).transform;
-		p.baseClipRegion = new Vector4(0, 0, 400, 270);
-		p.gameObject.AddComponent<UIScrollView>();
-		T row = Scene.Add<T>(p.gameObject, "Row");
-		Scene.Fill(row);
-		return row;
-	}
-
-	static void On(GameObject go, MonoBehaviour target, string method) { go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method)); }
-
-	static void Input(UIInput input, MonoBehaviour target, string on)
-	{
-		input.onChange.Add(new EventDelegate(target, on + "Change"));
-		input.onSubmit.Add(new EventDelegate(target, on + "Submit"));
+		Assert.True(Scene.Tap("m_SettingBtn"));
+		Tap(Scene.menu.m_GuildBtn.gameObject);
+		gc = Scene.guild;
+		list = gc.GuildList.GetComponent<GuildListPanel>();
+		mine = gc.MyGuild.GetComponent<GuildPanel>();
+		chat = Scene.guildChat;
 	}
 
 	void Reopen()
@@ -345,7 +305,7 @@ public class GuildTests : GameTest
 		Assert.Empty(Mgnt());
 	}
 
-	// the host opens the chat of Ann's guild, with me in it
+	// I open the chat of Ann's guild, with me in it
 	void OpenChat(bool online)
 	{
 		Enrol("Ann", Found("Ann", "Tiles"), "Tester");
@@ -353,7 +313,7 @@ public class GuildTests : GameTest
 		Say("who plays?");
 		Open();
 		GameServer.Online = online;
-		chat.gameObject.SetActive(true);
+		Tap(mine.transform.Find("chatButton").gameObject);
 		GameServer.Online = true;
 	}
 
