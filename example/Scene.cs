@@ -260,10 +260,75 @@ public static partial class Scene
 
 	public static bool Tap(string name)
 	{
-		GameObject go = GameObject.Find(name);
+		GameObject go = Find(name);
 		if (go == null || !UICamera.Tap(go)) return false;
 		Frames(30);
 		return true;
+	}
+
+	// the player types into a shown input, a character at a time, then submits it
+	public static bool Type(string name, string text)
+	{
+		GameObject go = Find(name);
+		UIInput input = go == null ? null : go.GetComponent<UIInput>();
+		if (input == null) return false;
+		string typed = string.Empty;
+		foreach (char c in text)
+		{
+			input.Type(typed + c);
+			typed = input.value;
+		}
+		input.Submit();
+		Frames(30);
+		return true;
+	}
+
+	// the player drags a shown list by dy units, positive up
+	public static bool Drag(string name, float dy)
+	{
+		GameObject go = Find(name);
+		UIScrollView view = go == null ? null : go.GetComponent<UIScrollView>();
+		if (view == null) return false;
+		view.MoveRelative(new Vector3(0, dy, 0));
+		Frames(30);
+		return true;
+	}
+
+	public static void Wait(float seconds)
+	{
+		Frames(Mathf.RoundToInt(seconds / Frame));
+		Settle();
+	}
+
+	// a shown object by name, or by "Parent/name" where the name repeats
+	public static GameObject Find(string path)
+	{
+		int slash = path.LastIndexOf('/');
+		if (slash < 0) return GameObject.Find(path);
+		return Shown().Find(go => go.name == path.Substring(slash + 1) && go.transform.parent != null && go.transform.parent.name == path.Substring(0, slash));
+	}
+
+	static List<GameObject> Shown()
+	{
+		List<GameObject> shown = new List<GameObject>();
+		foreach (GameObject root in Engine.Roots()) Walk(root.transform, shown);
+		return shown;
+	}
+
+	static void Walk(Transform t, List<GameObject> shown)
+	{
+		if (!t.gameObject.activeInHierarchy || t.GetComponent<Box>() != null) return;
+		shown.Add(t.gameObject);
+		for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i), shown);
+	}
+
+	static bool Tappable(GameObject go)
+	{
+		Collider c = go.GetComponent<Collider>();
+		if (c != null && !c.enabled) return false;
+		foreach (MonoBehaviour m in go.GetComponents<MonoBehaviour>())
+			if (m.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null || m.GetType().GetMethod("OnPress", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null) return true;
+		return false;
 	}
 
 	static readonly float[] s_Spacing = { 160, 135, 115, 87 };
@@ -285,13 +350,12 @@ public static partial class Scene
 		return cells;
 	}
 
+	// the board, then each shown panel (a shown child of a scene root) by name: its texts, and what can be tapped, typed into or dragged
 	public static string Screen()
 	{
 		StringBuilder s = new StringBuilder();
-		if (lobby.gameObject.activeInHierarchy) s.AppendLine("[lobby] " + lobby.m_ScoreTitle.text + " " + lobby.m_BestScoreTxt.text + "  " + lobby.m_LevelTitle.text + " " + lobby.m_BestLevelTxt.text);
 		if (game != null && game.gameObject.activeInHierarchy && ui.gameObject.activeInHierarchy)
 		{
-			s.AppendLine(ui.m_NowScoreTitle.text + " " + ui.m_NowScoreTxt.text + "   " + ui.m_MaxScoreTitle.text + " " + ui.m_MaxScoreTxt.text + "   TIME " + ui.m_GameTimeTxt.text + "   GEM " + P7ASave.instance.gem);
 			string[,] cells = Board();
 			for (int y = 0; y < cells.GetLength(0); y++)
 			{
@@ -299,10 +363,27 @@ public static partial class Scene
 				s.AppendLine();
 			}
 		}
-		if (ui != null && ui.m_ContinueGamePanel.activeInHierarchy) s.AppendLine("[continue] " + ui.m_ContinueGameTxt.text + " for " + ui.m_ContinueGameGemValue.text + " gem(s), " + ui.m_ContinueGameTimeTxt.text + " s   (tap m_YesBtn / m_NoBtn)");
-		if (ui != null && ui.m_OverBtn.activeInHierarchy) s.AppendLine("[game over] " + ui.m_OverScoreTxt.text + "  " + ui.m_OverBestScoreTxt.text + "   (tap m_OverBtn)");
-		if (confirm.gameObject.activeInHierarchy) s.AppendLine("[confirm] " + confirm.message.text + "   (tap yesButton / noButton)");
-		if (effects.noticeLabel.gameObject.activeInHierarchy) s.AppendLine("[notice] " + effects.noticeLabel.text);
-		return s.ToString();
+		List<GameObject> taps = Shown().FindAll(Tappable);
+		foreach (GameObject root in Engine.Roots())
+			for (int i = 0; i < root.transform.childCount; i++)
+			{
+				List<GameObject> panel = new List<GameObject>();
+				Walk(root.transform.GetChild(i), panel);
+				List<string> texts = new List<string>(), tap = new List<string>(), type = new List<string>(), drag = new List<string>();
+				foreach (GameObject go in panel)
+				{
+					UILabel label = go.GetComponent<UILabel>();
+					if (label != null && label.text.Length > 0) texts.Add(label.text.Replace("\n", " / "));
+					if (taps.Contains(go)) tap.Add(taps.FindAll(t => t.name == go.name).Count > 1 ? go.transform.parent.name + "/" + go.name : go.name);
+					if (go.GetComponent<UIInput>() != null) type.Add(go.name + "=\"" + go.GetComponent<UIInput>().value + "\"");
+					if (go.GetComponent<UIScrollView>() != null) drag.Add(go.name);
+				}
+				if (texts.Count + tap.Count == 0) continue;
+				s.AppendLine("[" + root.transform.GetChild(i).name + "]" + (texts.Count > 0 ? " " + string.Join(" | ", texts) : ""));
+				if (tap.Count > 0) s.AppendLine("   tap: " + string.Join(" ", tap));
+				if (type.Count > 0) s.AppendLine("   type: " + string.Join(" ", type));
+				if (drag.Count > 0) s.AppendLine("   drag: " + string.Join(" ", drag));
+			}
+		return s.Append(TableScreen()).ToString();
 	}
 }

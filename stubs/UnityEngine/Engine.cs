@@ -38,6 +38,9 @@ namespace UnityEngine
 		public static void SetTouches(params Touch[] touches) { Input.s_Touches = touches; }
 		public static void SetScreen(int width, int height) { Screen.s_Width = width; Screen.s_Height = height; }
 
+		// the shown root objects of the loaded scenes, as the host prints them
+		public static List<GameObject> Roots() { return s_Objects.FindAll(go => go.transform.parent == null && go.activeInHierarchy); }
+
 		public static void Reset()
 		{
 			foreach (GameObject go in s_Objects.ToArray())

@@ -44,7 +44,8 @@ namespace ZallaDexLogin
 			public List<(int id, string nick, string msg)> chat = new List<(int, string, string)>();
 		}
 
-		static readonly Data data = JsonSerializer.Deserialize<Data>(Res("gameserver.json"), new JsonSerializerOptions { IncludeFields = true });
+		static readonly JsonSerializerOptions Options = new JsonSerializerOptions { IncludeFields = true };
+		static readonly Data data = JsonSerializer.Deserialize<Data>(Res("gameserver.json"), Options);
 		static readonly Trophy[] trophies = data.trophies.Select(d => new Trophy { TrophyName = d.name, reward = d.reward }).ToArray();
 		static readonly DailyMission[] dailies = data.daily.Select(d => new DailyMission { TrophyName = d.name, reward = d.reward }).ToArray();
 		static readonly string[] currencies = { "coin", "credit", "gem", "tickC", "tickG" };
@@ -69,6 +70,21 @@ namespace ZallaDexLogin
 			boards = new Dictionary<string, Dictionary<int, (long, long)>>();
 			nextGuild = nextChat = 0;
 			Session(null);
+		}
+
+		class State { public List<Account> accounts; public List<G> guilds; public Dictionary<string, Dictionary<int, (long, long)>> boards; public int nextGuild, nextChat; }
+
+		// the server's state between runs of the host: players, guilds and boards
+		public static string Save() { return JsonSerializer.Serialize(new State { accounts = accounts, guilds = guilds, boards = boards, nextGuild = nextGuild, nextChat = nextChat }, Options); }
+
+		public static void Load(string json)
+		{
+			State s = JsonSerializer.Deserialize<State>(json, Options);
+			accounts = s.accounts;
+			guilds = s.guilds;
+			boards = s.boards;
+			nextGuild = s.nextGuild;
+			nextChat = s.nextChat;
 		}
 
 		static void Session(Account a)
