@@ -283,13 +283,15 @@ public static partial class Scene
 		return true;
 	}
 
-	// the player drags a shown list by dy units, positive up
+	// the player drags a shown list by dy units, positive up, or a slider's thumb by dy of its length
 	public static bool Drag(string name, float dy)
 	{
 		GameObject go = Find(name);
 		UIScrollView view = go == null ? null : go.GetComponent<UIScrollView>();
-		if (view == null) return false;
-		view.MoveRelative(new Vector3(0, dy, 0));
+		UISlider slider = go == null ? null : go.GetComponent<UISlider>();
+		if (slider != null) slider.Drag(Mathf.Clamp01(slider.value + dy));
+		else if (view != null) view.MoveRelative(new Vector3(0, dy, 0));
+		else return false;
 		Frames(30);
 		return true;
 	}
@@ -377,6 +379,7 @@ public static partial class Scene
 					if (taps.Contains(go)) tap.Add(taps.FindAll(t => t.name == go.name).Count > 1 ? go.transform.parent.name + "/" + go.name : go.name);
 					if (go.GetComponent<UIInput>() != null) type.Add(go.name + "=\"" + go.GetComponent<UIInput>().value + "\"");
 					if (go.GetComponent<UIScrollView>() != null) drag.Add(go.name);
+					if (go.GetComponent<UISlider>() != null) drag.Add(go.name + "=" + go.GetComponent<UISlider>().value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
 				}
 				if (texts.Count + tap.Count == 0) continue;
 				s.AppendLine("[" + root.transform.GetChild(i).name + "]" + (texts.Count > 0 ? " " + string.Join(" | ", texts) : ""));
