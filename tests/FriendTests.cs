@@ -9,11 +9,10 @@ using ZallaDexLogin;
 public class FriendTests : GameTest
 {
 	static readonly DateTime Now = new DateTime(2024, 5, 6, 12, 0, 0);
-	SearchFriendPanel search;
-	InviteFriendPanel invites;
-	ExistFriendPanel friends;
-	SendMail send;
-	GameObject sendButton, searchButton;
+	static SearchFriendPanel search { get { return Scene.searchFriends; } }
+	static InviteFriendPanel invites { get { return Scene.inviteFriends; } }
+	static ExistFriendPanel friends { get { return Scene.friends; } }
+	static SendMail send { get { return Scene.sendMail; } }
 
 	// other players log in before the scene's player, each at its own time
 	static void Player(string nick, TimeSpan ago)
@@ -33,52 +32,20 @@ public class FriendTests : GameTest
 
 	static void Query(FriendAction action, int id) { GameServer.friendQuery(action, id.ToString(), (e, m) => { }); }
 
-	// the scene's player logs in; the send-mail panel (its inputs format as they change) and the list panels wait hidden
-	void Boot()
+	// the scene's player logs in
+	static void Boot()
 	{
 		GameServer.Clock = () => Now;
 		Scene.Boot();
-		GameObject mail = Scene.Child(Scene.hud.gameObject, "SendMail");
-		mail.SetActive(false);
-		send = mail.AddComponent<SendMail>();
-		Scene.Fill(send);
-		send.receiverID.onChange.Add(new EventDelegate(send, "FixID"));
-		send.coin.onChange.Add(new EventDelegate(send, "FixCoin"));
-		sendButton = Scene.Button(send.gameObject, "sendButton");
-		sendButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(send, "Send"));
-		search = Panel<SearchFriendPanel>();
-		searchButton = Scene.Button(search.gameObject, "searchButton");
-		searchButton.AddComponent<UIButton>().onClick.Add(new EventDelegate(search, "OnSearchButtonClick"));
-		invites = Panel<InviteFriendPanel>();
-		friends = Panel<ExistFriendPanel>();
 	}
 
-	// a list panel as the scene holds it: the scroll view with six row templates whose buttons call FriendButt by name
-	T Panel<T>() where T : MonoBehaviour
+	// the player opens the menu's friend panel (the friend list shows) and then the tab, if any
+	static void Open(string tab = null)
 	{
-		GameObject root = Scene.Child(Scene.hud.gameObject, typeof(T).Name);
-		root.SetActive(false);
-		T panel = root.AddComponent<T>();
-		GameObject view = Scene.Child(root, "m_DataScrollView");
-		Set(panel, "m_DataScrollView", view);
-		Set(panel, "myPanel", view.AddComponent<UIPanel>());
-		Set(panel, "panelTrans", view.transform);
-		if (panel is ExistFriendPanel p) p.m_SendMailPanel = send.gameObject;
-		FriendButt[] rows = (FriendButt[])typeof(T).GetField("buttons").GetValue(panel);
-		for (int i = 0; i < rows.Length; i++)
-		{
-			rows[i] = Scene.Add<FriendButt>(view, "row" + i);
-			rows[i].m_ManagerPanel = root;
-			Scene.Fill(rows[i]);
-			FriendButt r = rows[i];
-			foreach (var (b, method) in new[] { (r.m_deleteButton, "OnDelButtonClick"), (r.m_inviteButton, "OnInviteButtonClick"), (r.m_acceptButton, "OnAcceptButtonClick"), (r.m_refuseButton, "OnRefuseButtonClick"), (r.m_cancelButton, "OnCancelButtonClick"), (r.m_sendMailButton, "OnMailButtonClick") })
-				b.AddComponent<UIButton>().onClick.Add(new EventDelegate(r, method));
-		}
-		Scene.Fill(panel);
-		return panel;
+		Tap("m_SettingBtn");
+		Tap("m_FriendBtn");
+		if (tab != null) Tap(tab);
 	}
-
-	static void Set(object o, string field, object value) { o.GetType().GetField(field).SetValue(o, value); }
 
 	static FriendButt[] Rows(MonoBehaviour panel) { return (FriendButt[])panel.GetType().GetField("buttons").GetValue(panel); }
 
@@ -98,11 +65,12 @@ public class FriendTests : GameTest
 		Scene.Frames(30);
 	}
 
-	// as NGUI's UIScrollView moves a dragged list: the panel moves and its clip region follows back
+	static void Tap(string name) { Assert.True(Scene.Tap(name)); }
+
+	// the player drags the list
 	string Drag(float dy)
 	{
-		search.panelTrans.localPosition += new Vector3(0, dy, 0);
-		search.myPanel.clipOffset -= new Vector2(0, dy);
+		search.myPanel.GetComponent<UIScrollView>().MoveRelative(new Vector3(0, dy, 0));
 		Scene.Frames(2);
 		return string.Join(" ", search.buttons.Select(r => r.m_nickName.text)) + " " + search.panelTrans.localPosition.y + " " + search.myPanel.clipOffset.y;
 	}
@@ -118,17 +86,17 @@ public class FriendTests : GameTest
 		Player("Tamy", TimeSpan.FromMinutes(10));
 		Player("Amyra", TimeSpan.FromSeconds(50));
 		Boot();
-		search.gameObject.SetActive(true);
+		Open("SearchTab");
 		Assert.True(search.m_emptyDataMessage.activeSelf);
 		search.m_SearchInput.Type("amy");
-		Tap(searchButton);
+		Tap("searchButton");
 		Assert.Equal(new[] { "Amy 3 days ago m_inviteButton", "Amyas 5 hours ago m_inviteButton", "Tamy 10 minutes ago m_inviteButton", "Amyra Just now m_inviteButton" }, Shown(search));
 		Assert.Equal("Amy|TLE00003", GameServer.FriendSearched[0].nick);
 		Assert.False(search.m_emptyDataMessage.activeSelf);
 		Assert.False(Scene.hud.transform.Find("Loading").gameObject.activeSelf);
 
 		search.m_SearchInput.Type("zed");
-		Tap(searchButton);
+		Tap("searchButton");
 		Assert.False(search.m_DataScrollView.activeSelf);
 		Assert.True(search.m_emptyDataMessage.activeSelf);
 	}
@@ -138,9 +106,9 @@ public class FriendTests : GameTest
 	{
 		for (int i = 1; i <= 8; i++) Player("P" + i, TimeSpan.FromDays(2));
 		Boot();
-		search.gameObject.SetActive(true);
+		Open("SearchTab");
 		search.m_SearchInput.Type("p");
-		Tap(searchButton);
+		Tap("searchButton");
 		Assert.Equal("P1 P2 P3 P4 P5 P6 0 0", Drag(0));
 		Assert.Equal("P2 P3 P4 P5 P6 P7 110 -110", Drag(200));
 		Assert.Equal("P2 P3 P4 P5 P6 P7 160 -160", Drag(50));
@@ -149,7 +117,7 @@ public class FriendTests : GameTest
 		Assert.Equal("P2 P3 P4 P5 P6 P7 110 -110", Drag(-200));
 
 		GameServer.Online = false;
-		Tap(searchButton);
+		Tap("searchButton");
 		Assert.False(search.m_DataScrollView.activeSelf);
 		Assert.True(search.m_emptyDataMessage.activeSelf);
 	}
@@ -159,12 +127,12 @@ public class FriendTests : GameTest
 	{
 		Player("Amy", TimeSpan.FromHours(2));
 		Boot();
-		search.gameObject.SetActive(true);
+		Open("SearchTab");
 		search.m_SearchInput.Type("Amy");
-		Tap(searchButton);
+		Tap("searchButton");
 		Tap(Rows(search)[0].m_inviteButton);
 		Assert.True(search.m_emptyDataMessage.activeSelf);
-		invites.gameObject.SetActive(true);
+		Tap("InviteTab");
 		Assert.Equal(new[] { "Amy 2 hours ago m_cancelButton" }, Shown(invites));
 		As("Amy", () => Assert.Equal(new[] { "Tester 0" }, GameServer.FriendList.Select(f => f.nick + " " + f.friendship)));
 
@@ -182,7 +150,7 @@ public class FriendTests : GameTest
 		Boot();
 		int me = GameServer.playerInfo.id;
 		As("Amy", () => Query(FriendAction.add, me));
-		friends.gameObject.SetActive(true);
+		Open();
 		Assert.Equal(new[] { "Amy Just now m_acceptButton,m_refuseButton" }, Shown(friends));
 		Tap(Rows(friends)[0].m_acceptButton);
 		Assert.Equal(new[] { "Amy Just now m_deleteButton,m_sendMailButton" }, Shown(friends));
@@ -208,7 +176,7 @@ public class FriendTests : GameTest
 		int me = GameServer.playerInfo.id;
 		As("Amy", () => Query(FriendAction.add, me));
 		As("Bob", () => Query(FriendAction.add, me));
-		friends.gameObject.SetActive(true);
+		Open();
 		GameServer.Online = false;
 		Tap(Rows(friends)[0].m_acceptButton);
 		Assert.Equal(2, Shown(friends).Length);
@@ -226,7 +194,7 @@ public class FriendTests : GameTest
 	{
 		Player("Amy", TimeSpan.FromDays(2));
 		Boot();
-		GameObject[] badges = Scene.mail.m_NewMailMask = new[] { Scene.Child(Scene.hud.gameObject, "lobbyBadge"), Scene.Child(Scene.hud.gameObject, "menuBadge") };
+		GameObject[] badges = Scene.mail.m_NewMailMask;
 		int me = GameServer.playerInfo.id;
 		Scene.Tap("m_ReturnBtn");
 		Scene.Tap("yesButton");
@@ -253,7 +221,7 @@ public class FriendTests : GameTest
 		int me = GameServer.playerInfo.id;
 		As("Amy", () => Query(FriendAction.add, me));
 		Query(FriendAction.confirm, 100000001);
-		friends.gameObject.SetActive(true);
+		Open();
 	}
 
 	void Write(string to, string subject, string message, string coin)
@@ -262,7 +230,7 @@ public class FriendTests : GameTest
 		send.subject.Type(subject);
 		send.message.Type(message);
 		send.coin.Type(coin);
-		Tap(sendButton);
+		Tap("sendButton");
 	}
 
 
@@ -285,7 +253,7 @@ public class FriendTests : GameTest
 		Assert.Matches(@"^Wait 5\d\.\d+ s before sending again\.$", Notice());
 		Assert.True(send.gameObject.activeSelf);
 		for (int i = 0; i < 60; i++) Engine.Step(1);
-		Tap(sendButton);
+		Tap("sendButton");
 		Assert.Equal("Mail sent.", Notice());
 		As("Amy", () => Assert.Equal(2, GameServer.Mail.Length));
 		Assert.Equal(998, (long)P7ASave.instance.coin);
@@ -338,8 +306,8 @@ public class FriendTests : GameTest
 		Player("Amy", TimeSpan.FromDays(2));
 		Boot();
 		int me = GameServer.playerInfo.id;
-		GameObject panel = Scene.menu.m_MailPanel = Scene.mail.m_MailPanel = Scene.Child(Scene.hud.gameObject, "MailPanel");
-		panel.SetActive(false);
+		GameObject panel = Scene.menu.m_MailPanel;
+		// a witness of the reload: a localized label applies its text again when its panel is enabled
 		UILabel title = Scene.Add<UILabel>(panel, "title");
 		title.gameObject.AddComponent<TextLocalization.LocalizedLabels>().key = "mailSent";
 		Scene.Tap("m_SettingBtn");
