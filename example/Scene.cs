@@ -113,7 +113,12 @@ public static partial class Scene
 		atvice.m_TrophyPanel = menu.m_TrophyPanel;
 		atvice.m_DailyPanel = menu.m_DailyPanel;
 		foreach (Component c in new Component[] { hud, lobby, select, atvice, mail, confirm, effects }) Fill(c);
-		foreach (GameObject badge in new[] { atvice.m_NewTrophyMask[0], atvice.m_NewDailyMask[0], mail.m_NewMailMask[0] }) badge.SetActive(false);
+		// the badges start off; a lit badge shows its name on the screen
+		foreach (GameObject badge in new[] { atvice.m_NewTrophyMask[0], atvice.m_NewDailyMask[0], mail.m_NewMailMask[0] })
+		{
+			Add<UILabel>(badge, "label").text = badge.name;
+			badge.SetActive(false);
+		}
 		UIToggle[] themes = { select.m_NoneToggle, select.m_LokkiToggle, select.m_SheepToggle };
 		for (int i = 0; i < 3; i++) themes[i].gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(select, "SetTexture" + i));
 		BuildFriends(root);
