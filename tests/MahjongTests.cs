@@ -8,52 +8,34 @@ using Xunit;
 using ZallaDexLogin;
 using O = CamAspectRatioAdjust.orientationType;
 
-// The scripts shared with the mahjong game, on a mahjong table scene built here as its scene holds them.
+// The scripts shared with the mahjong game, on the host's mahjong table scene.
 public class MahjongTests : GameTest
 {
-	static readonly string[] s_Items = "SPY001 SPY002 SPY003 SPY004 SPY005 SPY006 DR001 DR002 DR003 DR004 DR005 SP001 SP002 SP003 SP004 SP005".Split(' ');
 	MjGameControl table;
 	CheatControl cheat;
-	SubPanelButton[] tabs = new SubPanelButton[3];
 
-	// the player logged in with these items; the table (pool, players, cheat button) and its closed cheat panel
+	// the player logged in with these items, at the table
 	void Table(params string[] bought)
 	{
-		Scene.Boot();
+		Scene.BootTable();
 		GameServer.statsQuery(new StatsQuery(StatsAction.earn, "gem", 1000), GameServer.EmptyCallback);
 		foreach (string id in bought)
 			GameServer.itemQuery(new ItemQuery(ItemAction.buy, id, 1), GameServer.EmptyCallback);
-		foreach (string id in s_Items)
-			Engine.RegisterResource("GFX/" + id, Off(id).AddComponent<GFX>().gameObject);
-		GameObject root = Off("MjTable");
-		root.AddComponent<ObjectPool>();
-		table = root.AddComponent<MjGameControl>();
-		table.cheatButton = Scene.Button(root, "cheatButton");
-		table.cheatButton.SetActive(false);
-		cheat = Scene.Add<CheatControl>(root, "CheatPanel");
-		cheat.gameObject.SetActive(false);
-		for (int i = 0; i < 8; i++)
-			Scene.Fill(cheat.buttons[i] = Scene.Add<CheatButton>(cheat.gameObject, "item" + i));
-		for (int i = 0; i < 3; i++)
-		{
-			tabs[i] = Scene.Add<SubPanelButton>(cheat.gameObject, "tab" + i);
-			tabs[i].control = cheat;
-			tabs[i].idx = i;
-			tabs[i].myWidget[0] = tabs[i].gameObject.AddComponent<UISprite>();
-		}
-		cheat.switches = tabs;
-		Scene.Fill(cheat);
-		Button(cheat.useButton, cheat, "Use");
-		root.SetActive(true);
+		table = Scene.table;
+		cheat = Scene.cheat;
 	}
 
-	// the player (re)opens the cheat panel (the host enables it) on a tab and touches an item
+	// the player opens the cheat panel with the table's cheat button (closed first if still open) on a tab and touches an item
 	void Select(int tab, string item)
 	{
-		cheat.gameObject.SetActive(false);
-		cheat.gameObject.SetActive(true);
+		if (cheat.gameObject.activeSelf)
+		{
+			cheat.gameObject.SetActive(false);
+			table.cheatButton.SetActive(true);
+		}
+		Assert.True(Tap(table.cheatButton.transform));
 		Scene.Frames(1);
-		Tap(tabs[tab]);
+		Tap(cheat.switches[tab]);
 		if (item != null)
 			Assert.True(Tap(cheat.buttons.First(b => b.name == item)));
 	}
@@ -69,14 +51,6 @@ public class MahjongTests : GameTest
 	static int Revealed(MjPlayer p) { return p.revealed.Count(r => r); }
 
 	static bool Tap(Component c) { return UICamera.Tap(c.gameObject); }
-
-	// a UIButton calling target.method(arg) as set in the inspector
-	static void Button(Component c, MonoBehaviour target, string method, UnityEngine.Object arg = null)
-	{
-		EventDelegate d = new EventDelegate(target, method);
-		if (arg != null) d.parameters = new[] { new EventDelegate.Parameter(arg) };
-		c.gameObject.AddComponent<UIButton>().onClick.Add(d);
-	}
 
 	static GameObject Off(string name)
 	{
@@ -98,8 +72,8 @@ public class MahjongTests : GameTest
 		Assert.Equal(144 - 64 - table.players.Sum(p => p.flowers.Count), table.wall.Count);
 		Assert.All(table.players, p => Assert.Equal(16, p.hand.Count));
 		Select(1, null);
-		Assert.Equal(s_Items.Skip(6).Take(5), cheat.buttons.Where(b => b.gameObject.activeSelf).Select(b => b.sprite.spriteName));
-		Assert.Equal(new[] { Color.grey, Color.white, Color.grey }, tabs.Select(t => t.myWidget[0].color));
+		Assert.Equal("DR001 DR002 DR003 DR004 DR005".Split(' '), cheat.buttons.Where(b => b.gameObject.activeSelf).Select(b => b.sprite.spriteName));
+		Assert.Equal(new[] { Color.grey, Color.white, Color.grey }, cheat.switches.Select(t => t.myWidget[0].color));
 		Assert.False(cheat.useButton.gameObject.activeSelf);
 
 		MasterAudio.playedSounds.Clear();
@@ -201,18 +175,12 @@ public class MahjongTests : GameTest
 	[Fact]
 	public void StartHandItemIsShownThenRecordedAsTheStartCheatAndUsed()
 	{
-		Scene.Boot();
+		Scene.BootTable();
 		GameServer.itemQuery(new ItemQuery(ItemAction.buy, "SP003", 1), GameServer.EmptyCallback);
-		GameObject panel = Off("StartHand");
-		StartHandControl hand = panel.AddComponent<StartHandControl>();
-		Scene.Fill(hand);
-		UISprite[] items = { Scene.Add<UISprite>(panel, "SP003"), Scene.Add<UISprite>(panel, "SP005") };
-		foreach (UISprite item in items)
-			Button(item, hand, "SelectSkill", item);
-		Button(hand.useButton, hand, "Use");
-		UISprite cancel = Scene.Add<UISprite>(panel, "cancel");
-		Button(cancel, hand, "Cancel");
-		panel.SetActive(true);
+		StartHandControl hand = Scene.startHand;
+		GameObject panel = hand.gameObject;
+		UISprite[] items = { panel.transform.Find("SP003").GetComponent<UISprite>(), panel.transform.Find("SP005").GetComponent<UISprite>() };
+		Transform cancel = panel.transform.Find("cancel");
 
 		Tap(items[1]);
 		Assert.Equal("Chow all\nChow from any player.", hand.descrption.text);
@@ -240,11 +208,9 @@ public class MahjongTests : GameTest
 	[Fact]
 	public void APanelWithTheLobbyFlagCoversTheLobbyWhileShown()
 	{
-		GameObject panel = Off("Shop");
-		panel.AddComponent<MjCheckLobby>();
-		panel.SetActive(true);
+		Scene.BootTable();
 		Assert.False(MjHUD.m_InLobby);
-		panel.SetActive(false);
+		Tap(Scene.startHand.transform.Find("cancel"));
 		Assert.True(MjHUD.m_InLobby);
 	}
 
