@@ -63,11 +63,12 @@ public static partial class Scene
 		}
 	}
 
-	// dotnet run --project example -- mahjong: the P7A start logs in, then the mahjong table scene loads
-	// beside it (additive), so the HUD's loading overlay that a cheat's use shows, the confirmation window and the notice stay
+	// dotnet run --project example -- mahjong: the P7A start logs in; its game goes (as P7AHUD.UnLoadScene unloads it)
+	// and the table loads beside the HUD (additive), so the loading overlay that a cheat's use shows, the confirmation window and the notice stay
 	public static void BootTable()
 	{
 		Boot();
+		SceneManager.UnloadScene("Main");
 		SceneManager.LoadScene("MjTable", LoadSceneMode.Additive);
 		Frames(30);
 	}
