@@ -210,7 +210,8 @@ public static partial class Scene
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{
 			Type t = f.FieldType;
-			if (f.GetValue(c) != null || f.IsDefined(typeof(HideInInspector))) continue;
+			// the game's control is the Main scene's, set when that scene loads
+			if (f.GetValue(c) != null || f.IsDefined(typeof(HideInInspector)) || t == typeof(GameControl)) continue;
 			if (t == typeof(AnimationCurve)) f.SetValue(c, new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)));
 			else if (t.IsArray && IsSceneType(t.GetElementType()))
 			{
