@@ -139,9 +139,7 @@ public class HudTests : GameTest
 		Scene.Swipe("left");
 		long[,] board = Values();
 		PlayerPrefs.SetString("log", "x");
-		// the profile panel's logout button, as the scene wires it
-		GameObject logout = Scene.Button(Scene.menu.m_ProfilePanel, "m_LogoutBtn");
-		logout.AddComponent<UIButton>().onClick.Add(new EventDelegate(Scene.hud, "Logout"));
+		GameObject logout = Scene.logout;
 		Scene.Tap("m_SettingBtn");
 		Tap(Scene.menu.m_InformationBtn);
 		Assert.False(Scene.menu.gameObject.activeInHierarchy);
@@ -173,8 +171,6 @@ public class HudTests : GameTest
 	public void TheMenuSlidersLanguageAndButtonsWork()
 	{
 		Scene.Boot();
-		UILabel title = Scene.Add<UILabel>(Scene.menu.gameObject, "title");
-		title.gameObject.AddComponent<TextLocalization.LocalizedLabels>().key = "bestscore";
 		SettingUI m = Scene.menu;
 		Tap(Scene.ui.m_SettingBtn);
 		Assert.True(m.gameObject.activeInHierarchy);
@@ -189,6 +185,12 @@ public class HudTests : GameTest
 		Assert.Equal(new[] { 0.25f, 0.6f }, new[] { MasterAudio.MasterVolume, MasterAudio.PlaylistMasterVolume });
 		Assert.Contains("\"sound\":0.25,\"music\":0.6,\"sensitivity\":0.5,\"movespeed\":0.8", Save());
 
+		Tap(m.m_RankBtn);
+		Assert.True(m.m_RankPanel.activeInHierarchy);
+		Assert.False(m.gameObject.activeInHierarchy);
+		// the open leaderboard's title follows the language
+		Tap(Scene.ui.m_SettingBtn);
+		UILabel title = Scene.rank.m_CompareTitle;
 		Assert.Equal("Best score", title.text);
 		string[] titles = { "ハイスコア", "最高分", "Best score" };
 		string[] langs = { "jp", "zh-tw", "en" };
@@ -198,11 +200,6 @@ public class HudTests : GameTest
 			Assert.Equal(titles[i], title.text);
 			Assert.Contains("\"lang\":\"" + langs[i] + "\"", Save());
 		}
-
-		Tap(m.m_RankBtn);
-		Assert.True(m.m_RankPanel.activeInHierarchy);
-		Assert.False(m.gameObject.activeInHierarchy);
-		Tap(Scene.ui.m_SettingBtn);
 		Tap(m.m_CloseBtn);
 		Assert.False(m.gameObject.activeInHierarchy);
 		Assert.Equal(GameStates.MenuState.Close, GameStates.m_Menu);

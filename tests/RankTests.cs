@@ -8,8 +8,8 @@ using UnityEngine;
 using Xunit;
 using ZallaDexLogin;
 
-// Leaderboards, trophies, the VIP daily reward, the daily countdown, titles and profile, and the shop: panels that the
-// example's scene leaves empty, built here and opened as the host or the player opens them.
+// Leaderboards, trophies, the VIP daily reward, the daily countdown, titles and profile, and the shop: the scene's panels,
+// opened as the host or the player opens them.
 public class RankTests : GameTest
 {
 	static void Ok(string e, string m) { Assert.Null(e); }
@@ -36,39 +36,6 @@ public class RankTests : GameTest
 		Assert.True(Scene.Tap("m_NoBtn"));
 	}
 
-	static GameObject Panel(string name)
-	{
-		GameObject go = Scene.Child(Scene.hud.gameObject, name);
-		go.SetActive(false);
-		return go;
-	}
-
-	static void Click(GameObject button, MonoBehaviour target, string method)
-	{
-		button.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
-	}
-
-	static RankPanel Rank()
-	{
-		GameObject go = Panel("RankPanel");
-		RankPanel p = go.AddComponent<RankPanel>();
-		p.m_ItemList = new RankItem[8];
-		for (int i = 0; i < 8; i++) Scene.Fill(p.m_ItemList[i] = Scene.Add<RankItem>(go, "Row" + i));
-		p.m_TypeXX = List(p.m_TypeXXList = Scene.Child(go, "m_TypeXXList"), 4);
-		p.m_TypeDW = List(p.m_TypeDWList = Scene.Child(go, "m_TypeDWList"), 2);
-		p.m_Rank44 = new[] { Scene.Button(go, "Special"), Scene.Button(go, "Time"), Scene.Button(go, "Moves") };
-		Scene.Fill(p);
-		foreach (UILabel l in new[] { p.m_CompareTitle, p.m_RankType1Title, p.m_TypeDWTitle }) l.gameObject.AddComponent<TextLocalization.LocalizedLabels>();
-		Scene.ui.m_RankPanel = go;
-		return p;
-	}
-
-	static GameObject[] List(GameObject list, int n)
-	{
-		list.SetActive(false);
-		return Enumerable.Range(1, n).Select(i => Scene.Button(list, "Item" + i)).ToArray();
-	}
-
 	static string Rows(RankPanel p)
 	{
 		return string.Join(", ", p.m_ItemList.Where(r => r.gameObject.activeSelf).Select(r => r.m_RankValue.text + " " + r.m_PlayerName.text + " " + r.m_CompareValue.text));
@@ -76,9 +43,14 @@ public class RankTests : GameTest
 
 	static void Drag(UIPanel panel, float dy)
 	{
-		panel.transform.localPosition += new Vector3(0, dy, 0);
-		panel.clipOffset -= new Vector2(0, dy);
+		panel.GetComponent<UIScrollView>().MoveRelative(new Vector3(0, dy, 0));
 		Scene.Frames(1);
+	}
+
+	// a tap on a panel's close button
+	static void Close(GameObject panel)
+	{
+		Assert.True(UICamera.Tap(panel.transform.Find("CloseBtn").gameObject));
 	}
 
 	[Fact]
@@ -91,7 +63,7 @@ public class RankTests : GameTest
 		Scene.Boot();
 		GameServer.friendQuery(FriendAction.confirm, "100000002", Ok);
 		Play();
-		RankPanel p = Rank();
+		RankPanel p = Scene.rank;
 
 		Assert.True(Scene.Tap("m_RankBtn"));
 		Assert.Equal("1 Ann 500, 2 Tester 12, 3 Bob 8", Rows(p));
@@ -140,7 +112,7 @@ public class RankTests : GameTest
 		Assert.Equal("1 Ann 500, 2 Tester 12, 3 Bob 8", Rows(p));
 		Assert.All(p.m_Rank44, go => Assert.True(go.activeSelf));
 
-		((IRadioSwitch)p).SetPanel(5);
+		UICamera.Tap(p.m_Rank44[1]);
 		Assert.Equal("Best tile", p.m_CompareTitle.text);
 		Assert.Equal("1 Bob 256", Rows(p));
 	}
@@ -150,17 +122,17 @@ public class RankTests : GameTest
 	{
 		for (int i = 0; i < 10; i++) Played("P" + i, "{\"dailyGscore\":" + (100 + i) + ",\"dailyMmove\":" + (99999 - 150 - i) + "}");
 		Scene.Boot();
-		RankPanel p = Rank();
+		RankPanel p = Scene.rank;
 		GameServer.Online = false;
 		Assert.True(Scene.Tap("m_RankBtn"));
 		Assert.Equal(new[] { "", "" }, new[] { p.m_CompareValue.text, p.m_ItemList[0].m_PlayerName.text });
 		Assert.False(Scene.hud.transform.Find("Loading").gameObject.activeSelf);
 		GameServer.Online = true;
-		p.SetPanel(6);
+		UICamera.Tap(p.m_Rank44[2]);
 		Assert.Equal("1 P0 150", Rows(p).Split(',')[0]);
 		Assert.Equal(new[] { "Fewest moves", "- - - -", "0" }, new[] { p.m_CompareTitle.text, p.m_CompareValue.text, p.m_RankValue.text });
 
-		p.SetPanel(3);
+		Assert.True(Scene.Tap("Classic"));
 		Assert.Equal(8, p.m_ItemList.Count(r => r.gameObject.activeSelf));
 		Drag(p.m_ScrollPanel, 40);
 		Assert.Equal("2 P8 108", Rows(p).Split(',')[0]);
@@ -173,20 +145,6 @@ public class RankTests : GameTest
 
 		RankData[] d = RankData.Parse(new[] { new Ranking { rank = 1, nick = "Ann|TLE00002", score = 5 }, new Ranking { rank = 2, nick = "Bob" } });
 		Assert.Equal(new[] { "Ann", "TLE00002", "5", "Bob", "TLE00000" }, new[] { d[0].PlayerName, d[0].TitleID, d[0].CompareValue, d[1].PlayerName, d[1].TitleID });
-	}
-
-	static TrophyPanel Trophies()
-	{
-		GameObject go = Panel("TrophyPanel");
-		TrophyPanel t = go.AddComponent<TrophyPanel>();
-		Scene.Fill(t);
-		Click(t.button.collectButton.gameObject, t.button, "Collect");
-		Scene.ui.m_TrophyPanel = Scene.atvice.m_TrophyPanel = go;
-		Scene.ui.m_DailyPanel = Scene.atvice.m_DailyPanel = Panel("DailyPanel");
-		GoUtil.SetActive(Scene.atvice.m_NewTrophyMask, false);
-		GoUtil.SetActive(Scene.atvice.m_NewDailyMask, false);
-		MasterAudio.playedSounds.Clear();
-		return t;
 	}
 
 	static TrophyButt[] Buttons(TrophyPanel t)
@@ -203,7 +161,7 @@ public class RankTests : GameTest
 	public void AfterAPlayTheTrophyBadgesLightAndCollectingCreditsTheReward()
 	{
 		Scene.Boot();
-		TrophyPanel t = Trophies();
+		TrophyPanel t = Scene.trophies;
 		Play();
 		Assert.True(Scene.atvice.m_NewTrophyMask[0].activeSelf);
 		Assert.Contains("NewMail", MasterAudio.playedSounds);
@@ -224,7 +182,7 @@ public class RankTests : GameTest
 		Assert.Equal("Earned 5 Gems", Scene.effects.noticeLabel.text);
 		Assert.Equal("Get", MasterAudio.playedSounds.Last());
 		Assert.Equal(new[] { "Collected", "TabBtnOff_G", "False" }, Shown(b[0]).Skip(3));
-		t.gameObject.SetActive(false);
+		Close(t.gameObject);
 		Assert.False(Scene.atvice.m_NewTrophyMask[0].activeSelf);
 	}
 
@@ -234,7 +192,7 @@ public class RankTests : GameTest
 		Played("Tester", "{\"unlocklevel\":1,\"bestGL\":4096}");
 		GameServer.reportBattle((JSONClass)JSONNode.Parse("{\"unlocklevel\":2}"), Ok);
 		Scene.Boot();
-		TrophyPanel t = Trophies();
+		TrophyPanel t = Scene.trophies;
 		Play();
 		Assert.True(Scene.atvice.m_NewTrophyMask[0].activeSelf && Scene.atvice.m_NewDailyMask[0].activeSelf);
 		Assert.Equal(2, MasterAudio.playedSounds.Count(s => s == "NewMail"));
@@ -253,7 +211,7 @@ public class RankTests : GameTest
 		GameServer.Online = true;
 
 		MasterAudio.playedSounds.Clear();
-		t.gameObject.SetActive(false);
+		Close(t.gameObject);
 		Assert.True(Scene.atvice.m_NewTrophyMask[0].activeSelf && Scene.atvice.m_NewDailyMask[0].activeSelf);
 		Assert.Equal(new[] { "NewMail" }, MasterAudio.playedSounds);
 	}
@@ -263,15 +221,12 @@ public class RankTests : GameTest
 	{
 		Played("Tester", "{\"unlocklevel\":3}");
 		Scene.Boot();
-		GameObject daily = Scene.ui.m_DailyPanel = Scene.atvice.m_DailyPanel = Panel("DailyPanel");
-		DailyVIPButt v = Scene.Add<DailyVIPButt>(daily, "DailyVIPButt");
-		Scene.Fill(v);
-		Click(v.Btn, v, "Collect");
+		DailyVIPButt v = Scene.vip;
 		Func<string[]> shown = () => new[] { v.rewardSprite.qtyLabel.text, v.rewardSprite.itemSprite.spriteName, v.ButtonTxt.text, v.Btn.GetComponent<UISprite>().spriteName, v.Btn.GetComponent<BoxCollider>().enabled.ToString() };
 		Assert.True(Scene.Tap("m_DailyMissionBtn"));
 		Assert.Equal(new[] { "5", "gem", "VIP only", "TabBtnOff_G", "False" }, shown());
 
-		daily.SetActive(false);
+		Close(Scene.menu.m_DailyPanel);
 		Me().GetType().GetField("vip").SetValue(Me(), 2);
 		GameServer.dailyDoneQuery(Ok);
 		Assert.True(Scene.Tap("m_DailyMissionBtn"));
@@ -295,9 +250,8 @@ public class RankTests : GameTest
 		DateTime now = new DateTime(2026, 8, 3, 13, 0, 0);
 		GameServer.Clock = () => now;
 		Scene.Boot();
-		DailyMissionCoolDown c = Scene.Add<DailyMissionCoolDown>(Panel("DailyPanel"), "CoolDown");
-		Scene.Fill(c);
-		c.transform.parent.gameObject.SetActive(true);
+		DailyMissionCoolDown c = Scene.coolDown;
+		Scene.menu.m_DailyPanel.SetActive(true);
 		Func<DateTime, string> at = t => { now = t; Scene.Frames(55); return c.m_TimeText.text; };
 		Assert.Equal("New quests in 01:00:00", at(now));
 		Assert.Equal("New quests in 00:59:59", at(now.AddSeconds(1)));
@@ -311,13 +265,11 @@ public class RankTests : GameTest
 	public void TitlesNotOwnedAreGreyAPressedTitleIsNamedAndProfilesShowWhatTheyAreGiven()
 	{
 		Scene.Boot();
-		GameObject root = Scene.hud.gameObject;
-		Scene.Add<MjConfig>(root, "MjConfig").titleBack["TLE00005"] = "TitleBack3";
+		MjConfig.Instance.titleBack["TLE00005"] = "TitleBack3";
 		((Dictionary<string, long>)Me().GetType().GetField("items").GetValue(Me()))["TLE00002"] = 1;
 		GameServer.achieveQuery(Ok);
-		GameObject go = Panel("TitlePanel");
-		Scene.Fill(go.AddComponent<TitlePanel>());
-		go.SetActive(true);
+		Assert.True(Scene.Tap("m_SettingBtn") && Scene.Tap("m_InformationBtn"));
+		GameObject go = Scene.titles.gameObject;
 		TitleSprite[] s = Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).GetComponent<TitleSprite>()).Where(x => x != null).ToArray();
 		Assert.Equal("TLE00001 TitleBack1, TLE00002 TitleBack1, TLE00003 TitleBack2, TLE00004 TitleBack3, TLE00005 TitleBack3", string.Join(", ", s.Select(x => x.sprite.spriteName + " " + x.back.spriteName)));
 		Assert.Equal(new[] { true, false, true, true, true }, s.Select(x => x.sprite.color == Color.gray && x.back.color == Color.gray));
@@ -325,11 +277,11 @@ public class RankTests : GameTest
 		Assert.Equal(new Vector3(-288, 130, 0), s[4].transform.localPosition);
 		UICamera.Press(s[1].gameObject, true);
 		Assert.Equal("TLE00002", UITooltip.shownText);
-		go.SetActive(false);
+		Close(Scene.menu.m_ProfilePanel);
 		Assert.Null(UITooltip.shownText);
 
-		TitleItem t = Scene.Add<TitleItem>(root, "TitleItem");
-		Scene.Fill(t);
+		Assert.True(Scene.Tap("m_SettingBtn") && Scene.Tap("m_InformationBtn"));
+		TitleItem t = Scene.titleItem;
 		t.Init();
 		string key = null;
 		t.d_OnItemClick = k => key = k;
@@ -339,13 +291,8 @@ public class RankTests : GameTest
 		t.SetSelect(false);
 		Assert.False(t.m_SelectFrame.activeSelf);
 
-		PlayerLobbyInfo l = Scene.Add<PlayerLobbyInfo>(root, "PlayerLobbyInfo");
-		PlayerDetailInfo d = Scene.Add<PlayerDetailInfo>(root, "PlayerDetailInfo");
-		Scene.Fill(l);
-		Scene.Fill(d);
-		l.m_HeadButton.AddComponent<UITexture>();
-		d.m_HeadButton.AddComponent<UITexture>();
-		Scene.Frames(1);
+		PlayerLobbyInfo l = Scene.lobbyInfo;
+		PlayerDetailInfo d = Scene.detailInfo;
 		Texture head = Resources.Load<Texture>("SVN_Art_PNG/Alto_Head");
 		l.SetHeadTexture(head);
 		l.SetPlayName("Tester");
@@ -369,18 +316,10 @@ public class RankTests : GameTest
 	public void ACoinPackExchangesGemsOnTheServerAndAGemPackIsNeverPaid()
 	{
 		Scene.Boot();
-		Scene.Add<LoadScreen>(Scene.hud.gameObject, "LoadScreen");
-		GameObject shop = Panel("ShopPanel");
-		BuyGemBut g = Scene.Add<BuyGemBut>(shop, "GemPack");
-		g.sku = "gem100";
-		BuyCoinBut c = Scene.Add<BuyCoinBut>(shop, "CoinPack");
-		c.gemCost = 10;
-		BuyCoinBut big = Scene.Add<BuyCoinBut>(shop, "BigCoinPack");
-		big.gemCost = 50;
-		foreach (Component b in new Component[] { g, c, big }) Scene.Fill(b);
-		shop.SetActive(true);
-		Scene.Frames(1);
-		Assert.Equal(new[] { "", "10", "50" }, new[] { g._get_sku.text, c.gemCosttext.text, big.gemCosttext.text });
+		BuyGemBut g = Scene.gemPack;
+		BuyCoinBut c = Scene.coinPacks[0], big = Scene.coinPacks[1];
+		Assert.True(Scene.Tap("m_ShopBtn"));
+		Assert.Equal(new[] { "", "10", "50", "100" }, new[] { g._get_sku.text, c.gemCosttext.text, big.gemCosttext.text, Scene.coinPacks[2].gemCosttext.text });
 
 		UICamera.Press(g.gameObject, true);
 		Assert.True(g.check.enabled);
