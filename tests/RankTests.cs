@@ -41,12 +41,6 @@ public class RankTests : GameTest
 		return string.Join(", ", p.m_ItemList.Where(r => r.gameObject.activeSelf).Select(r => r.m_RankValue.text + " " + r.m_PlayerName.text + " " + r.m_CompareValue.text));
 	}
 
-	static void Drag(UIPanel panel, float dy)
-	{
-		panel.GetComponent<UIScrollView>().MoveRelative(new Vector3(0, dy, 0));
-		Scene.Frames(1);
-	}
-
 	// a tap on a panel's close button
 	static void Close(GameObject panel)
 	{
@@ -134,13 +128,13 @@ public class RankTests : GameTest
 
 		Assert.True(Scene.Tap("Classic"));
 		Assert.Equal(8, p.m_ItemList.Count(r => r.gameObject.activeSelf));
-		Drag(p.m_ScrollPanel, 40);
+		Assert.True(Scene.Drag("m_ScrollPanel", 40));
 		Assert.Equal("2 P8 108", Rows(p).Split(',')[0]);
-		Drag(p.m_ScrollPanel, 40);
-		Drag(p.m_ScrollPanel, 40);
+		Assert.True(Scene.Drag("m_ScrollPanel", 40));
+		Assert.True(Scene.Drag("m_ScrollPanel", 40));
 		Assert.Equal("3 P7 107", Rows(p).Split(',')[0]);
 		Assert.Equal("10 P0 100", Rows(p).Split(", ")[7]);
-		Drag(p.m_ScrollPanel, -120);
+		Assert.True(Scene.Drag("m_ScrollPanel", -120));
 		Assert.Equal("2 P8 108", Rows(p).Split(',')[0]);
 
 		RankData[] d = RankData.Parse(new[] { new Ranking { rank = 1, nick = "Ann|TLE00002", score = 5 }, new Ranking { rank = 2, nick = "Bob" } });
