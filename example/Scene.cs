@@ -308,12 +308,22 @@ public static partial class Scene
 		Settle();
 	}
 
-	// a shown object by name, or by "Parent/name" where the name repeats
+	// a shown object by name, or by "Parent/name" where the name repeats, and "Parent/name#k" for the k-th of cloned rows
 	public static GameObject Find(string path)
 	{
-		int slash = path.LastIndexOf('/');
+		int slash = path.LastIndexOf('/'), hash = path.LastIndexOf('#'), k = 1;
 		if (slash < 0) return GameObject.Find(path);
-		return Shown().Find(go => go.name == path.Substring(slash + 1) && go.transform.parent != null && go.transform.parent.name == path.Substring(0, slash));
+		if (hash > slash && int.TryParse(path.Substring(hash + 1), out k)) path = path.Substring(0, hash);
+		List<GameObject> found = Shown().FindAll(go => go.transform.parent != null && go.transform.parent.name + "/" + go.name == path);
+		return k >= 1 && k <= found.Count ? found[k - 1] : null;
+	}
+
+	static string PathOf(GameObject go, List<GameObject> taps)
+	{
+		if (taps.FindAll(t => t.name == go.name).Count == 1) return go.name;
+		string path = go.transform.parent.name + "/" + go.name;
+		List<GameObject> same = taps.FindAll(t => t.transform.parent != null && t.transform.parent.name + "/" + t.name == path);
+		return same.Count == 1 ? path : path + "#" + (same.IndexOf(go) + 1);
 	}
 
 	static List<GameObject> Shown()
@@ -382,7 +392,7 @@ public static partial class Scene
 				{
 					UILabel label = go.GetComponent<UILabel>();
 					if (label != null && label.text.Length > 0) texts.Add(label.text.Replace("\n", " / "));
-					if (taps.Contains(go)) tap.Add(taps.FindAll(t => t.name == go.name).Count > 1 ? go.transform.parent.name + "/" + go.name : go.name);
+					if (taps.Contains(go)) tap.Add(PathOf(go, taps));
 					if (go.GetComponent<UIInput>() != null) type.Add(go.name + "=\"" + go.GetComponent<UIInput>().value + "\"");
 					if (go.GetComponent<UIScrollView>() != null) drag.Add(go.name);
 					if (go.GetComponent<UISlider>() != null) drag.Add(go.name + "=" + go.GetComponent<UISlider>().value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
