@@ -113,7 +113,12 @@ public static partial class Scene
 		atvice.m_TrophyPanel = menu.m_TrophyPanel;
 		atvice.m_DailyPanel = menu.m_DailyPanel;
 		foreach (Component c in new Component[] { hud, lobby, select, atvice, mail, confirm, effects }) Fill(c);
-		foreach (GameObject badge in new[] { atvice.m_NewTrophyMask[0], atvice.m_NewDailyMask[0], mail.m_NewMailMask[0] }) badge.SetActive(false);
+		// the badges start off; a lit badge shows its name on the screen
+		foreach (GameObject badge in new[] { atvice.m_NewTrophyMask[0], atvice.m_NewDailyMask[0], mail.m_NewMailMask[0] })
+		{
+			Add<UILabel>(badge, "label").text = badge.name;
+			badge.SetActive(false);
+		}
 		UIToggle[] themes = { select.m_NoneToggle, select.m_LokkiToggle, select.m_SheepToggle };
 		for (int i = 0; i < 3; i++) themes[i].gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(select, "SetTexture" + i));
 		BuildFriends(root);
@@ -205,7 +210,8 @@ public static partial class Scene
 		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{
 			Type t = f.FieldType;
-			if (f.GetValue(c) != null || f.IsDefined(typeof(HideInInspector))) continue;
+			// the game's control is the Main scene's, set when that scene loads
+			if (f.GetValue(c) != null || f.IsDefined(typeof(HideInInspector)) || t == typeof(GameControl)) continue;
 			if (t == typeof(AnimationCurve)) f.SetValue(c, new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)));
 			else if (t.IsArray && IsSceneType(t.GetElementType()))
 			{
@@ -302,12 +308,22 @@ public static partial class Scene
 		Settle();
 	}
 
-	// a shown object by name, or by "Parent/name" where the name repeats
+	// a shown object by name, or by "Parent/name" where the name repeats, and "Parent/name#k" for the k-th of cloned rows
 	public static GameObject Find(string path)
 	{
-		int slash = path.LastIndexOf('/');
+		int slash = path.LastIndexOf('/'), hash = path.LastIndexOf('#'), k = 1;
 		if (slash < 0) return GameObject.Find(path);
-		return Shown().Find(go => go.name == path.Substring(slash + 1) && go.transform.parent != null && go.transform.parent.name == path.Substring(0, slash));
+		if (hash > slash && int.TryParse(path.Substring(hash + 1), out k)) path = path.Substring(0, hash);
+		List<GameObject> found = Shown().FindAll(go => go.transform.parent != null && go.transform.parent.name + "/" + go.name == path);
+		return k >= 1 && k <= found.Count ? found[k - 1] : null;
+	}
+
+	static string PathOf(GameObject go, List<GameObject> taps)
+	{
+		if (taps.FindAll(t => t.name == go.name).Count == 1) return go.name;
+		string path = go.transform.parent.name + "/" + go.name;
+		List<GameObject> same = taps.FindAll(t => t.transform.parent != null && t.transform.parent.name + "/" + t.name == path);
+		return same.Count == 1 ? path : path + "#" + (same.IndexOf(go) + 1);
 	}
 
 	static List<GameObject> Shown()
@@ -376,7 +392,7 @@ public static partial class Scene
 				{
 					UILabel label = go.GetComponent<UILabel>();
 					if (label != null && label.text.Length > 0) texts.Add(label.text.Replace("\n", " / "));
-					if (taps.Contains(go)) tap.Add(taps.FindAll(t => t.name == go.name).Count > 1 ? go.transform.parent.name + "/" + go.name : go.name);
+					if (taps.Contains(go)) tap.Add(PathOf(go, taps));
 					if (go.GetComponent<UIInput>() != null) type.Add(go.name + "=\"" + go.GetComponent<UIInput>().value + "\"");
 					if (go.GetComponent<UIScrollView>() != null) drag.Add(go.name);
 					if (go.GetComponent<UISlider>() != null) drag.Add(go.name + "=" + go.GetComponent<UISlider>().value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
