@@ -98,12 +98,14 @@ public static partial class Scene
 		lobby.m_BG = new UISprite[] { Add<UISprite>(lobby.gameObject, "m_BG0"), Add<UISprite>(lobby.gameObject, "m_BG1"), Add<UISprite>(lobby.gameObject, "m_BG2") };
 		lobby.m_ModeScrollView = ScrollList(lobby.gameObject, "m_ModeScrollView", 600);
 		lobby.m_TypeScrollView = ScrollList(lobby.gameObject, "m_TypeScrollView", 280);
-		// the panels the menu opens: closed objects of the scene beside the menu, not inside it
+		// the panels the menu opens: closed objects of the scene beside the menu, not inside it, each with a close button
 		foreach (FieldInfo f in typeof(SettingUI).GetFields())
 		{
 			if (f.FieldType != typeof(GameObject) || !f.Name.EndsWith("Panel")) continue;
-			f.SetValue(menu, Child(root, f.Name));
-			((GameObject)f.GetValue(menu)).SetActive(false);
+			GameObject panel = Child(root, f.Name);
+			f.SetValue(menu, panel);
+			panel.SetActive(false);
+			UIEventListener.Get(Button(panel, "CloseBtn")).onClick = delegate { panel.SetActive(false); };
 		}
 		Fill(menu);
 		foreach (UISlider slider in new UISlider[] { menu.m_SpeedValue, menu.m_SoundValue, menu.m_MusicValue })

@@ -30,9 +30,7 @@ public static partial class Scene
 			UIEventListener.Get(Button(panel, tabs[i])).onClick = go => { foreach (GameObject list in lists) list.SetActive(list == shown); };
 		}
 		friends.gameObject.SetActive(true);
-		// the player closes them, and the mail panel that the menu and unread mail open
-		foreach (GameObject p in new[] { panel, sendMail.gameObject, menu.m_MailPanel })
-			UIEventListener.Get(Button(p, "CloseBtn")).onClick = delegate { p.SetActive(false); };
+		UIEventListener.Get(Button(sendMail.gameObject, "CloseBtn")).onClick = delegate { sendMail.gameObject.SetActive(false); };
 	}
 
 	// a closed list: its scroll view holds six row templates whose buttons call FriendButt by name

@@ -41,7 +41,6 @@ public static partial class Scene
 		UIEventListener.Get(list.createButton).onClick = go => list.createPanel.SetActive(true);
 		UIEventListener.Get(mine.mottoButton).onClick = go => mine.mottoPanel.SetActive(true);
 		UIEventListener.Get(Button(mine.gameObject, "chatButton")).onClick = go => guildChat.gameObject.SetActive(!guildChat.gameObject.activeSelf);
-		UIEventListener.Get(Button(w, "CloseBtn")).onClick = go => w.SetActive(false);
 		foreach (GameObject go in new[] { list.createPanel, list.detailsPanel, mine.mottoPanel, mine.applicantTab, guildChat.gameObject, list.gameObject, mine.gameObject }) go.SetActive(false);
 
 		// a row template in a scrolled list 3 rows high

@@ -83,8 +83,6 @@ public static partial class Scene
 		lobbyInfo.m_HeadButton = Add<UITexture>(lobbyInfo.gameObject, "m_HeadButton").gameObject;
 		Fill(lobbyInfo);
 
-		foreach (GameObject panel in new[] { menu.m_RankPanel, menu.m_TrophyPanel, menu.m_DailyPanel, menu.m_ShopPanel, menu.m_ProfilePanel, menu.m_CheckinPanel })
-			UIEventListener.Get(Button(panel, "CloseBtn")).onClick = delegate { panel.SetActive(false); };
 		// closing the check-in goes on with the start: unread mail opens the mail panel
 		Click(menu.m_CheckinPanel.transform.Find("CloseBtn").gameObject, hud, "FinishCheckin");
 	}
