@@ -310,13 +310,13 @@ public static partial class Scene
 		Settle();
 	}
 
-	// a shown object by name, or by "Parent/name" where the name repeats, and "Parent/name#k" for the k-th of cloned rows
+	// a shown object by name, or a tappable one by "Parent/name" where the name repeats, and "Parent/name#k" for the k-th of cloned rows
 	public static GameObject Find(string path)
 	{
 		int slash = path.LastIndexOf('/'), hash = path.LastIndexOf('#'), k = 1;
 		if (slash < 0) return GameObject.Find(path);
 		if (hash > slash && int.TryParse(path.Substring(hash + 1), out k)) path = path.Substring(0, hash);
-		List<GameObject> found = Shown().FindAll(go => go.transform.parent != null && go.transform.parent.name + "/" + go.name == path);
+		List<GameObject> found = Shown().FindAll(go => go.transform.parent != null && go.transform.parent.name + "/" + go.name == path && Tappable(go));
 		return k >= 1 && k <= found.Count ? found[k - 1] : null;
 	}
 
@@ -394,6 +394,7 @@ public static partial class Scene
 				{
 					UILabel label = go.GetComponent<UILabel>();
 					if (label != null && label.text.Length > 0) texts.Add(label.text.Replace("\n", " / "));
+					if (go.GetComponent<UITextList>() != null) texts.AddRange(go.GetComponent<UITextList>().paragraphs);
 					if (taps.Contains(go)) tap.Add(PathOf(go, taps));
 					if (go.GetComponent<UIInput>() != null) type.Add(go.name + "=\"" + go.GetComponent<UIInput>().value + "\"");
 					if (go.GetComponent<UIScrollView>() != null) drag.Add(go.name);
