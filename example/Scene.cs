@@ -122,7 +122,7 @@ public static partial class Scene
 			badge.SetActive(false);
 		}
 		UIToggle[] themes = { select.m_NoneToggle, select.m_LokkiToggle, select.m_SheepToggle };
-		for (int i = 0; i < 3; i++) themes[i].gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(select, "SetTexture" + i));
+		for (int i = 0; i < 3; i++) Click(themes[i].gameObject, select, "SetTexture" + i);
 		BuildFriends(root);
 		BuildGuild(root);
 		BuildPanels(root);
@@ -196,6 +196,14 @@ public static partial class Scene
 		GameObject go = Child(parent, name);
 		go.AddComponent<UISprite>();
 		return go;
+	}
+
+	// a UIButton that calls target.method, with the argument set in the inspector if any
+	public static void Click(GameObject button, MonoBehaviour target, string method, UnityEngine.Object arg = null)
+	{
+		EventDelegate d = new EventDelegate(target, method);
+		if (arg != null) d.parameters = new[] { new EventDelegate.Parameter(arg) };
+		button.AddComponent<UIButton>().onClick.Add(d);
 	}
 
 	public static GameObject Child(GameObject parent, string name)

@@ -19,8 +19,8 @@ public static partial class Scene
 		searchFriends = FriendList<SearchFriendPanel>(panel);
 		inviteFriends = FriendList<InviteFriendPanel>(panel);
 		friends = FriendList<ExistFriendPanel>(panel);
-		Button(sendMail.gameObject, "sendButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(sendMail, "Send"));
-		Button(searchFriends.gameObject, "searchButton").AddComponent<UIButton>().onClick.Add(new EventDelegate(searchFriends, "OnSearchButtonClick"));
+		Click(Button(sendMail.gameObject, "sendButton"), sendMail, "Send");
+		Click(Button(searchFriends.gameObject, "searchButton"), searchFriends, "OnSearchButtonClick");
 		// a tab shows its list and hides the others; the friend list is shown when the panel opens
 		GameObject[] lists = { searchFriends.gameObject, inviteFriends.gameObject, friends.gameObject };
 		string[] tabs = { "SearchTab", "InviteTab", "FriendTab" };
@@ -50,7 +50,7 @@ public static partial class Scene
 			r.m_ManagerPanel = list.gameObject;
 			Fill(r);
 			foreach (var (b, method) in new[] { (r.m_deleteButton, "OnDelButtonClick"), (r.m_inviteButton, "OnInviteButtonClick"), (r.m_acceptButton, "OnAcceptButtonClick"), (r.m_refuseButton, "OnRefuseButtonClick"), (r.m_cancelButton, "OnCancelButtonClick"), (r.m_sendMailButton, "OnMailButtonClick") })
-				b.AddComponent<UIButton>().onClick.Add(new EventDelegate(r, method));
+				Click(b, r, method);
 		}
 		if (list is ExistFriendPanel p) p.m_SendMailPanel = sendMail.gameObject;
 		Fill(list);

@@ -16,13 +16,13 @@ public static partial class Scene
 		guild.GuildList = list.gameObject;
 		guild.MyGuild = mine.gameObject;
 		list.button = Row<GuildListItem>(list.gameObject, "Guilds", out list.myPanel, out list.panelTrans);
-		On(list.button.gameObject, list.button, "ShowDetails");
-		On(list.button.joinButton, list.button, "ApplytoJoin");
+		Click(list.button.gameObject, list.button, "ShowDetails");
+		Click(list.button.joinButton, list.button, "ApplytoJoin");
 		mine.button = Row<GuildMemberItem>(mine.memberTab = Child(mine.gameObject, "memberTab"), "Members", out mine.myPanel, out mine.panelTrans);
 		mine.button2 = Row<GuildMemberItem>(mine.applicantTab = Child(mine.gameObject, "applicantTab"), "Applicants", out mine.myPanel2, out mine.panelTrans2);
 		mine.button2.selected.gameObject.SetActive(false);
-		On(Button(mine.button2.gameObject, "accept"), mine.button2, "Accept");
-		On(Button(mine.button2.gameObject, "reject"), mine.button2, "Reject");
+		Click(Button(mine.button2.gameObject, "accept"), mine.button2, "Accept");
+		Click(Button(mine.button2.gameObject, "reject"), mine.button2, "Reject");
 		// the inputs and texts of the panels that open over the list and my guild
 		list.createName = Add<UIInput>(list.createPanel = Child(list.gameObject, "createPanel"), "createName");
 		list.detailsPanel = Child(list.gameObject, "detailsPanel");
@@ -34,10 +34,10 @@ public static partial class Scene
 		Input(list.search, list, "OnSearch");
 		Input(list.createName, list, "OnCreate");
 		Input(guildChat.myInput, guildChat, "OnInput");
-		On(list.cxlJoinButton, list, "CxlJoin");
+		Click(list.cxlJoinButton, list, "CxlJoin");
 		foreach (string m in "Leave Disband Promote Demote Kick Transfer Switch2Member Switch2Applicant AddFriend".Split(' '))
-			On(mine.transform.Find(m.Replace("Switch2", "").Replace("Add", "").ToLower() + "Button").gameObject, mine, m);
-		On(Button(mine.mottoPanel, "ok"), mine, "UpdateMotto");
+			Click(mine.transform.Find(m.Replace("Switch2", "").Replace("Add", "").ToLower() + "Button").gameObject, mine, m);
+		Click(Button(mine.mottoPanel, "ok"), mine, "UpdateMotto");
 		UIEventListener.Get(list.createButton).onClick = go => list.createPanel.SetActive(true);
 		UIEventListener.Get(mine.mottoButton).onClick = go => mine.mottoPanel.SetActive(true);
 		UIEventListener.Get(Button(mine.gameObject, "chatButton")).onClick = go => guildChat.gameObject.SetActive(!guildChat.gameObject.activeSelf);
@@ -53,8 +53,6 @@ public static partial class Scene
 			Fill(row);
 			return row;
 		}
-
-		static void On(GameObject go, MonoBehaviour target, string method) { go.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method)); }
 
 		static void Input(UIInput input, MonoBehaviour target, string on)
 		{

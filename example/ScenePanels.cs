@@ -17,10 +17,6 @@ public static partial class Scene
 	// the leaderboard, trophy, daily, shop, profile and check-in panels the menu and the HUD open, and the lobby's info panel
 	static void BuildPanels(GameObject root)
 	{
-		void Click(GameObject button, MonoBehaviour target, string method)
-		{
-			button.AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
-		}
 		GameObject[] Items(GameObject list, int n)
 		{
 			list.SetActive(false);

@@ -40,7 +40,7 @@ public static partial class Scene
 			tab.myWidget[0] = tab.gameObject.AddComponent<UISprite>();
 		}
 		Fill(cheat);
-		Click(cheat.useButton, cheat, "Use");
+		Click(cheat.useButton.gameObject, cheat, "Use");
 		// the start-hand panel, shown as the hand starts; it covers the lobby while shown
 		startHand = Add<StartHandControl>(root, "StartHand");
 		startHand.gameObject.AddComponent<MjCheckLobby>();
@@ -49,18 +49,10 @@ public static partial class Scene
 		foreach (string id in new[] { "SP003", "SP005" })
 		{
 			UISprite item = Add<UISprite>(startHand.gameObject, id);
-			Click(item, startHand, "SelectSkill", item);
+			Click(item.gameObject, startHand, "SelectSkill", item);
 		}
-		Click(startHand.useButton, startHand, "Use");
-		Click(Add<UISprite>(startHand.gameObject, "cancel"), startHand, "Cancel");
-
-		// a UIButton calling target.method(arg) as set in the inspector
-		void Click(Component c, MonoBehaviour target, string method, Object arg = null)
-		{
-			EventDelegate d = new EventDelegate(target, method);
-			if (arg != null) d.parameters = new[] { new EventDelegate.Parameter(arg) };
-			c.gameObject.AddComponent<UIButton>().onClick.Add(d);
-		}
+		Click(startHand.useButton.gameObject, startHand, "Use");
+		Click(Button(startHand.gameObject, "cancel"), startHand, "Cancel");
 	}
 
 	// dotnet run --project example -- mahjong: the P7A start logs in; its game goes (as P7AHUD.UnLoadScene unloads it)
