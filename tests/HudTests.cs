@@ -203,6 +203,12 @@ public class HudTests : GameTest
 		Tap(m.m_CloseBtn);
 		Assert.False(m.gameObject.activeInHierarchy);
 		Assert.Equal(GameStates.MenuState.Close, GameStates.m_Menu);
+
+		// the next start, a new process: MasterAudio plays at the saved volumes before a slider moves
+		MasterAudio.MasterVolume = MasterAudio.PlaylistMasterVolume = 1f;
+		SystemSettings.SettingData.Reset();
+		Scene.Boot();
+		Assert.Equal(new[] { 0.25f, 0.6f }, new[] { MasterAudio.MasterVolume, MasterAudio.PlaylistMasterVolume });
 	}
 
 	[Fact]

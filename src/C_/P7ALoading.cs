@@ -12,6 +12,7 @@ public class P7ALoading : MonoBehaviour
 	void Start()
 	{
 		P7ASave.load();
+		SystemSettings.SoundSettings.updateVolume();
 		if (string.IsNullOrEmpty(P7ASave.instance.playerName))
 			P7ASave.instance.playerName = m_PlayerName;
 		GameServer.Login(P7ASave.instance.playerName, OnLogin);
