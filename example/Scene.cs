@@ -98,6 +98,15 @@ public static partial class Scene
 		lobby.m_BG = new UISprite[] { Add<UISprite>(lobby.gameObject, "m_BG0"), Add<UISprite>(lobby.gameObject, "m_BG1"), Add<UISprite>(lobby.gameObject, "m_BG2") };
 		lobby.m_ModeScrollView = ScrollList(lobby.gameObject, "m_ModeScrollView", 600);
 		lobby.m_TypeScrollView = ScrollList(lobby.gameObject, "m_TypeScrollView", 280);
+		// the items of the lobby's lists, an item width apart: the modes, each with its start button, and the sizes
+		lobby.m_GBtn = Item(lobby.m_ModeScrollView, "m_GBtn", 0);
+		lobby.m_LBtn = Item(lobby.m_ModeScrollView, "m_LBtn", 1);
+		lobby.m_SBtn = Item(lobby.m_ModeScrollView, "m_SBtn", 2);
+		lobby.m_RBtn = Item(lobby.m_ModeScrollView, "m_RBtn", 3);
+		Item(lobby.m_TypeScrollView, "4x4", 0);
+		lobby.m_5x5 = Item(lobby.m_TypeScrollView, "m_5x5", 1).gameObject;
+		lobby.m_6x6 = Item(lobby.m_TypeScrollView, "m_6x6", 2).gameObject;
+		lobby.m_8x8 = Item(lobby.m_TypeScrollView, "m_8x8", 3).gameObject;
 		// the panels the menu opens: closed objects of the scene beside the menu, not inside it, each with a close button
 		foreach (FieldInfo f in typeof(SettingUI).GetFields())
 		{
@@ -105,7 +114,7 @@ public static partial class Scene
 			GameObject panel = Child(root, f.Name);
 			f.SetValue(menu, panel);
 			panel.SetActive(false);
-			UIEventListener.Get(Button(panel, "CloseBtn")).onClick = delegate { panel.SetActive(false); };
+			UIEventListener.Get(Button(panel, "CloseBtn")).onClick = delegate { panel.SetActive(false); GameStates.m_Menu = GameStates.MenuState.Close; };
 		}
 		Fill(menu);
 		foreach (UISlider slider in new UISlider[] { menu.m_SpeedValue, menu.m_SoundValue, menu.m_MusicValue })
@@ -133,6 +142,13 @@ public static partial class Scene
 		UIPanel panel = Add<UIPanel>(Child(parent, name + "Holder"), name);
 		panel.gameObject.AddComponent<UIScrollView>().itemWidth = itemWidth;
 		return panel;
+	}
+
+	static UISprite Item(UIPanel list, string name, int i)
+	{
+		GameObject go = Button(list.gameObject, name);
+		go.transform.localPosition = new Vector3(i * list.GetComponent<UIScrollView>().itemWidth, 0, 0);
+		return go.GetComponent<UISprite>();
 	}
 
 	static void BuildMain()
@@ -312,16 +328,30 @@ public static partial class Scene
 		return true;
 	}
 
+	// the player holds a shown object down for some seconds, then lets go without a tap: the screen while it was held
+	public static string Hold(string name, float seconds)
+	{
+		GameObject go = Find(name);
+		if (go == null || !UICamera.Press(go, true)) return null;
+		Frames(Mathf.RoundToInt(seconds / Frame));
+		string held = Screen();
+		UICamera.Press(go, false);
+		return held;
+	}
+
 	public static void Wait(float seconds)
 	{
 		Frames(Mathf.RoundToInt(seconds / Frame));
 		Settle();
 	}
 
-	// a shown object by name, or a tappable one by "Parent/name" where the name repeats, and "Parent/name#k" for the k-th of cloned rows
+	// a shown object by name, or a tappable one by "Parent/name" where the name repeats, and "Parent/name#k" for the k-th of cloned rows;
+	// a tile by its place on the printed board, "row,column" counted from 1 at the top left
 	public static GameObject Find(string path)
 	{
-		int slash = path.LastIndexOf('/'), hash = path.LastIndexOf('#'), k = 1;
+		int slash = path.LastIndexOf('/'), hash = path.LastIndexOf('#'), k = 1, row, column;
+		string[] place = path.Split(',');
+		if (game != null && place.Length == 2 && int.TryParse(place[0], out row) && int.TryParse(place[1], out column)) return Tile(row - 1, column - 1);
 		if (slash < 0) return GameObject.Find(path);
 		if (hash > slash && int.TryParse(path.Substring(hash + 1), out k)) path = path.Substring(0, hash);
 		List<GameObject> found = Shown().FindAll(go => go.transform.parent != null && go.transform.parent.name + "/" + go.name == path && Tappable(go));
@@ -361,28 +391,60 @@ public static partial class Scene
 
 	static readonly float[] s_Spacing = { 160, 135, 115, 87 };
 
+	static int BoardSize() { return new[] { 4, 5, 6, 8 }[game.m_Size]; }
+
+	// the row and column of a tile on the board
+	static int[] Place(Box box)
+	{
+		float step = s_Spacing[game.m_Size], first = -step * (BoardSize() - 1) / 2;
+		return new[] { Mathf.RoundToInt((-first - box.transform.localPosition.y) / step), Mathf.RoundToInt((box.transform.localPosition.x - first) / step) };
+	}
+
+	static GameObject Tile(int row, int column)
+	{
+		for (int i = 0; i < game.m_BoxParent.childCount; i++)
+		{
+			Box box = game.m_BoxParent.GetChild(i).GetComponent<Box>();
+			if (box.gameObject.activeInHierarchy && Place(box)[0] == row && Place(box)[1] == column) return box.gameObject;
+		}
+		return null;
+	}
+
 	// the tiles as the player sees them: values, ? for hidden tiles, . for empty cells
 	public static string[,] Board()
 	{
-		int size = new[] { 4, 5, 6, 8 }[game.m_Size];
-		float step = s_Spacing[game.m_Size], first = -step * (size - 1) / 2;
-		string[,] cells = new string[size, size];
+		string[,] cells = new string[BoardSize(), BoardSize()];
 		for (int i = 0; i < game.m_BoxParent.childCount; i++)
 		{
 			Box box = game.m_BoxParent.GetChild(i).GetComponent<Box>();
 			if (!box.gameObject.activeInHierarchy) continue;
-			int x = Mathf.RoundToInt((box.transform.localPosition.x - first) / step);
-			int y = Mathf.RoundToInt((-first - box.transform.localPosition.y) / step);
-			cells[y, x] = box.m_QuesSpr.gameObject.activeSelf ? "?" : box.m_ValueTxt.gameObject.activeSelf ? box.m_ValueTxt.text : box.m_ChangeValue.text;
+			int[] p = Place(box);
+			cells[p[0], p[1]] = box.m_QuesSpr.gameObject.activeSelf ? "?" : box.m_ValueTxt.gameObject.activeSelf ? box.m_ValueTxt.text : box.m_ChangeValue.text;
 		}
 		return cells;
 	}
 
-	// the board, then each shown panel (a shown child of a scene root) by name: its texts, and what can be tapped, typed into or dragged
+	// the shown item a snapping list is centred on
+	static string Centred(UIScrollView view)
+	{
+		string centred = null;
+		float best = float.MaxValue, x = view.GetComponent<UIPanel>().clipOffset.x;
+		for (int i = 0; i < view.transform.childCount; i++)
+		{
+			Transform t = view.transform.GetChild(i);
+			if (!t.gameObject.activeSelf || Mathf.Abs(t.localPosition.x - x) >= best) continue;
+			best = Mathf.Abs(t.localPosition.x - x);
+			centred = t.name;
+		}
+		return centred;
+	}
+
+	// the board (also while a tile to remove is chosen), then each shown panel (a shown child of a scene root) by name: its texts,
+	// and what can be tapped, typed into or dragged (a snapping list with the item it is centred on); then a shown tooltip
 	public static string Screen()
 	{
 		StringBuilder s = new StringBuilder();
-		if (game != null && game.gameObject.activeInHierarchy && ui.gameObject.activeInHierarchy)
+		if (game != null && game.gameObject.activeInHierarchy && (ui.gameObject.activeInHierarchy || game.m_EliminateCloseBtn.activeInHierarchy))
 		{
 			string[,] cells = Board();
 			for (int y = 0; y < cells.GetLength(0); y++)
@@ -405,7 +467,8 @@ public static partial class Scene
 					if (go.GetComponent<UITextList>() != null) texts.AddRange(go.GetComponent<UITextList>().paragraphs);
 					if (taps.Contains(go)) tap.Add(PathOf(go, taps));
 					if (go.GetComponent<UIInput>() != null) type.Add(go.name + "=\"" + go.GetComponent<UIInput>().value + "\"");
-					if (go.GetComponent<UIScrollView>() != null) drag.Add(go.name);
+					UIScrollView view = go.GetComponent<UIScrollView>();
+					if (view != null) drag.Add(view.itemWidth > 0 ? go.name + "=" + Centred(view) : go.name);
 					if (go.GetComponent<UISlider>() != null) drag.Add(go.name + "=" + go.GetComponent<UISlider>().value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture));
 				}
 				if (texts.Count + tap.Count == 0) continue;
@@ -414,6 +477,7 @@ public static partial class Scene
 				if (type.Count > 0) s.AppendLine("   type: " + string.Join(" ", type));
 				if (drag.Count > 0) s.AppendLine("   drag: " + string.Join(" ", drag));
 			}
+		if (UITooltip.shownText != null) s.AppendLine("[tooltip] " + UITooltip.shownText.Replace("\n", " / "));
 		return s.Append(TableScreen()).ToString();
 	}
 }

@@ -25,4 +25,17 @@ public class ConsoleTests : GameTest
 		Assert.True(Scene.Tap("row1/m_inviteButton") && Scene.Tap("InviteTab"));
 		Assert.Contains("[m_FriendPanel] Bobby | Just now", Scene.Screen());
 	}
+
+	[Fact]
+	public void AGameTakesSwipesAgainAfterAPanelClosesAndAHeldButtonShowsItsHelp()
+	{
+		Played("Tester", "{\"unlocklevel\":5}");
+		Scene.Boot();
+		Assert.True(Scene.Tap("m_RankBtn") && Scene.Tap("CloseBtn"));
+		Scene.Swipe("left");
+		Scene.Swipe("right");
+		Assert.True(Count(Values()) > 2);
+		Assert.Contains("[tooltip] 【[CCCC00]Undo[-]】 / Take back your last move.", Scene.Hold("m_BackBoxBtn", 1));
+		Assert.DoesNotContain("[tooltip]", Scene.Screen());
+	}
 }

@@ -365,19 +365,27 @@ public class GameTests : GameTest
 	}
 
 	[Fact]
-	public void RemovingATilePaysAndTakesTheTappedTileAway()
+	public void RemovingATileFromAResumedGamePaysTheNewGamePriceAndTakesTheTileTappedOnTheBoardAway()
 	{
 		Account(7, 1);
 		Scene.Boot();
+		// the next start resumes the game
+		Scene.Boot();
+		Assert.Equal("1", Scene.ui.m_EliminateBoxTxt.text);
 		Assert.True(Scene.Tap("m_EliminateBoxBtn"));
 		Assert.False(Scene.ui.gameObject.activeSelf);
 		Assert.True(Scene.game.m_EliminateCloseBtn.activeInHierarchy);
-		Box tile = Tile();
-		Assert.True(UICamera.Tap(tile.gameObject));
+		// the last tile of the board, as the screen shows it while a tile is chosen
+		string[,] cells = Scene.Board();
+		int r = 0, c = 0;
+		for (int y = 0; y < 4; y++)
+			for (int x = 0; x < 4; x++)
+				if (cells[y, x] != null) { r = y; c = x; }
+		Assert.Equal(cells[r, c], Scene.Screen().Split('\n')[r].Substring(6 * c, 6).Trim());
+		Assert.True(Scene.Tap((r + 1) + "," + (c + 1)));
 		Assert.Equal(0, (int)P7ASave.instance.gem);
 		Assert.Equal(0, Gem());
-		Scene.Frames(30);
-		Assert.False(tile.gameObject.activeSelf);
+		Assert.Null(Scene.Board()[r, c]);
 		Assert.Equal(1, Count(Values()));
 		Assert.True(Scene.ui.gameObject.activeSelf);
 		Assert.False(Scene.game.m_EliminateCloseBtn.activeInHierarchy);

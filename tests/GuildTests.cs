@@ -136,6 +136,8 @@ public class GuildTests : GameTest
 		Tap(Top().gameObject);
 		Assert.True(list.detailsPanel.activeSelf);
 		Assert.Equal(new[] { "Guild3", "1", "Boss3", "1/36", 4000.ToString("N0"), "We merge" }, new[] { list.detailsHeader.text, list.level.text, list.guildMaster.text, list.memberCount.text, list.weekly.text, list.motto.text });
+		Tap(list.detailsPanel.transform.Find("CloseBtn").gameObject);
+		Assert.False(list.detailsPanel.activeSelf);
 		scroll.MoveRelative(new Vector3(0, -360, 0));
 		Scene.Frames(3);
 		Assert.Equal("1.Guild7 Boss7 1/36 join", Line(Top()));

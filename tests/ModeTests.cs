@@ -171,14 +171,15 @@ public class ModeTests : GameTest
 	[Fact]
 	public void TheLobbyArrowsScrollTheModesAndSizesAndTheLabelsFollowThem()
 	{
-		Account("\"unlocklevel\": 10, \"bestGS\": 1500, \"bestGL\": 128, \"bestGS5\": 2500, \"bestGL5\": 256, \"bestSS\": 700, \"bestMove\": 99000");
+		Account("\"unlocklevel\": 10, \"bestGS\": 1500, \"bestGL\": 128, \"bestSS\": 700, \"bestMove\": 99000");
 		Scene.Boot();
 		ToLobby();
 		LobbyUI lobby = Scene.lobby;
 		UILabel[] labels = { lobby.m_ScoreTitle, lobby.m_BestScoreTxt, lobby.m_LevelTitle, lobby.m_BestLevelTxt };
 		Assert.Equal("Best score, 1500, Best tile, 128", Text(labels));
+		// 5x5 opens at 25 games: the size stays on 4x4
 		Tap(lobby.m_TypeRArraw);
-		Assert.Equal("Best score, 2500, Best tile, 256", Text(labels));
+		Assert.Equal("Best score, 1500, Best tile, 128", Text(labels));
 		string[] pics = { "LModePic", "SModePic", "RModePic" };
 		Color[] forms = { new Color(1, 170 / 255f, 204 / 255f), new Color(1, 231 / 255f, 191 / 255f), new Color(150 / 255f, 222 / 255f, 204 / 255f) };
 		for (int i = 0; i < 4; i++)
@@ -328,7 +329,7 @@ public class ModeTests : GameTest
 	[Fact]
 	public void AnOwnedThemeIsOpenFromTheStartAndItsGameResumesWithItsSize()
 	{
-		Account("\"unlocklevel\": 10", "SP002");
+		Account("\"unlocklevel\": 25", "SP002");
 		Scene.Boot();
 		ToLobby();
 		Assert.False(Scene.lobby.m_SheepLockObj.activeSelf);
@@ -415,18 +416,20 @@ public class ModeTests : GameTest
 	[Fact]
 	public void TheLobbyShowsTheBiggerSizesByPlayedCountAndTheirBests()
 	{
-		Account("\"unlocklevel\": 30, \"bestGS6\": 600, \"bestGL6\": 64, \"bestGS8\": 800, \"bestGL8\": 32, \"bestLL\": 512");
+		Account("\"unlocklevel\": 30, \"bestGS5\": 500, \"bestGL5\": 32, \"bestGS6\": 600, \"bestGL6\": 64, \"bestLL\": 512");
 		Scene.Boot();
 		ToLobby();
 		LobbyUI lobby = Scene.lobby;
 		Assert.True(lobby.m_5x5.activeSelf && lobby.m_6x6.activeSelf);
 		Assert.False(lobby.m_8x8.activeSelf);
 		Assert.Equal("1512 22", lobby.m_LokkiTexture.spriteName + " " + lobby.m_SheepTexture.spriteName);
+		// the arrow stops at the last size shown
 		for (int i = 0; i < 4; i++)
 			Tap(lobby.m_TypeRArraw);
-		Assert.Equal("800, 32", Text(lobby.m_BestScoreTxt, lobby.m_BestLevelTxt));
-		Tap(lobby.m_TypeLArraw);
 		Assert.Equal("600, 64", Text(lobby.m_BestScoreTxt, lobby.m_BestLevelTxt));
+		Assert.Contains("drag: m_ModeScrollView=m_GBtn m_TypeScrollView=m_6x6", Scene.Screen());
+		Tap(lobby.m_TypeLArraw);
+		Assert.Equal("500, 32", Text(lobby.m_BestScoreTxt, lobby.m_BestLevelTxt));
 		for (int i = 0; i < 3; i++)
 			Tap(lobby.m_ModeRArraw);
 		Assert.Equal("Moves, ----", Text(lobby.m_ScoreTitle, lobby.m_BestScoreTxt));

@@ -270,7 +270,7 @@ public class RankTests : GameTest
 		Assert.Equal(new Vector3(-96, 200, 0), s[1].transform.localPosition);
 		Assert.Equal(new Vector3(-288, 130, 0), s[4].transform.localPosition);
 		UICamera.Press(s[1].gameObject, true);
-		Assert.Equal("TLE00002", UITooltip.shownText);
+		Assert.Equal("Challenger", UITooltip.shownText);
 		Close(Scene.menu.m_ProfilePanel);
 		Assert.Null(UITooltip.shownText);
 

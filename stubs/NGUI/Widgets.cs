@@ -46,6 +46,15 @@ public class UIScrollView : MonoBehaviour
 		UIPanel panel = GetComponent<UIPanel>();
 		float x = panel.clipOffset.x + delta * 100f;
 		if (itemWidth > 0) x = Mathf.RoundToInt(x / itemWidth) * itemWidth;
+		// the content stays within the panel: the list stops at its first and last shown item
+		float first = float.MaxValue, last = float.MinValue;
+		for (int i = 0; i < transform.childCount; i++)
+		{
+			if (!transform.GetChild(i).gameObject.activeSelf) continue;
+			first = Mathf.Min(first, transform.GetChild(i).localPosition.x);
+			last = Mathf.Max(last, transform.GetChild(i).localPosition.x);
+		}
+		if (first <= last) x = Mathf.Max(first, Mathf.Min(last, x));
 		panel.clipOffset = new Vector2(x, panel.clipOffset.y);
 	}
 
