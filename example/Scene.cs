@@ -114,7 +114,7 @@ public static partial class Scene
 			GameObject panel = Child(root, f.Name);
 			f.SetValue(menu, panel);
 			panel.SetActive(false);
-			UIEventListener.Get(Button(panel, "CloseBtn")).onClick = delegate { panel.SetActive(false); GameStates.m_Menu = GameStates.MenuState.Close; };
+			UIEventListener.Get(CloseBtn(panel)).onClick += delegate { GameStates.m_Menu = GameStates.MenuState.Close; };
 		}
 		Fill(menu);
 		foreach (UISlider slider in new UISlider[] { menu.m_SpeedValue, menu.m_SoundValue, menu.m_MusicValue })
@@ -212,6 +212,14 @@ public static partial class Scene
 		GameObject go = Child(parent, name);
 		go.AddComponent<UISprite>();
 		return go;
+	}
+
+	// a close button that hides its panel
+	public static GameObject CloseBtn(GameObject panel)
+	{
+		GameObject button = Button(panel, "CloseBtn");
+		UIEventListener.Get(button).onClick = delegate { panel.SetActive(false); };
+		return button;
 	}
 
 	// a UIButton that calls target.method, with the argument set in the inspector if any
@@ -405,7 +413,9 @@ public static partial class Scene
 		for (int i = 0; i < game.m_BoxParent.childCount; i++)
 		{
 			Box box = game.m_BoxParent.GetChild(i).GetComponent<Box>();
-			if (box.gameObject.activeInHierarchy && Place(box)[0] == row && Place(box)[1] == column) return box.gameObject;
+			if (!box.gameObject.activeInHierarchy) continue;
+			int[] p = Place(box);
+			if (p[0] == row && p[1] == column) return box.gameObject;
 		}
 		return null;
 	}

@@ -30,7 +30,7 @@ public static partial class Scene
 			UIEventListener.Get(Button(panel, tabs[i])).onClick = go => { foreach (GameObject list in lists) list.SetActive(list == shown); };
 		}
 		friends.gameObject.SetActive(true);
-		UIEventListener.Get(Button(sendMail.gameObject, "CloseBtn")).onClick = delegate { sendMail.gameObject.SetActive(false); };
+		CloseBtn(sendMail.gameObject);
 	}
 
 	// a closed list: its scroll view holds six row templates whose buttons call FriendButt by name

@@ -40,8 +40,7 @@ public static partial class Scene
 		Click(Button(mine.mottoPanel, "ok"), mine, "UpdateMotto");
 		UIEventListener.Get(list.createButton).onClick = go => list.createPanel.SetActive(true);
 		UIEventListener.Get(mine.mottoButton).onClick = go => mine.mottoPanel.SetActive(true);
-		foreach (GameObject popup in new[] { list.detailsPanel, list.createPanel, mine.mottoPanel })
-			UIEventListener.Get(Button(popup, "CloseBtn")).onClick = go => popup.SetActive(false);
+		foreach (GameObject popup in new[] { list.detailsPanel, list.createPanel, mine.mottoPanel }) CloseBtn(popup);
 		UIEventListener.Get(Button(mine.gameObject, "chatButton")).onClick = go => guildChat.gameObject.SetActive(!guildChat.gameObject.activeSelf);
 		foreach (GameObject go in new[] { list.createPanel, list.detailsPanel, mine.mottoPanel, mine.applicantTab, guildChat.gameObject, list.gameObject, mine.gameObject }) go.SetActive(false);
 
