@@ -242,11 +242,16 @@ public class FriendTests : GameTest
 		Assert.True(send.gameObject.activeInHierarchy);
 		Assert.Equal("100.000.001", send.receiverID.value);
 		Write(null, "Gift", "For you", "50");
+		Assert.Equal("Send 100 coins? With the fee it costs 105 coins.", Scene.confirm.message.text);
+		Scene.Tap("noButton");
+		As("Amy", () => Assert.Empty(GameServer.Mail));
+		Tap("sendButton");
+		Scene.Tap("yesButton");
 		Assert.Equal("Mail sent.", Notice());
 		Assert.False(send.gameObject.activeSelf);
-		Assert.Equal(998, (long)P7ASave.instance.coin);
-		GameServer.Login("Tester", (e, j) => Assert.Equal(998, j["coin"].AsLong));
-		As("Amy", () => Assert.Equal(new[] { "Tester Gift For you 1 False" }, GameServer.Mail.Select(m => m.from + " " + m.subject + " " + m.message + " " + m.coin + " " + m.isRead)));
+		Assert.Equal(895, (long)P7ASave.instance.coin);
+		GameServer.Login("Tester", (e, j) => Assert.Equal(895, j["coin"].AsLong));
+		As("Amy", () => Assert.Equal(new[] { "Tester Gift For you 100 False" }, GameServer.Mail.Select(m => m.from + " " + m.subject + " " + m.message + " " + m.coin + " " + m.isRead)));
 
 		Tap(Rows(friends)[0].m_sendMailButton);
 		Write(null, "Again", "More", "");
@@ -256,7 +261,7 @@ public class FriendTests : GameTest
 		Tap("sendButton");
 		Assert.Equal("Mail sent.", Notice());
 		As("Amy", () => Assert.Equal(2, GameServer.Mail.Length));
-		Assert.Equal(998, (long)P7ASave.instance.coin);
+		Assert.Equal(895, (long)P7ASave.instance.coin);
 	}
 
 	[Fact]
@@ -282,16 +287,19 @@ public class FriendTests : GameTest
 		Write("100000001", "S", "", "");
 		Assert.Equal("Please write a message.", Notice());
 		Write("999999999", "S", "M", "150");
+		Scene.Tap("yesButton");
 		Assert.Equal("Mail could not be sent.", Notice());
 		Assert.True(send.gameObject.activeSelf);
 		Assert.Equal(1000, (long)P7ASave.instance.coin);
 
 		Scene.Frames(200);
 		Write("100000001", "S", "M", "953");
+		Assert.Equal("Not enough coins.", Notice());
 		Write("012345678", "S", "M", "");
-		Assert.Null(Notice());
+		Assert.Equal("Please enter a 9-digit player ID.", Notice());
 		Assert.True(send.gameObject.activeSelf);
 		Write("100000001", "S", "M", "952");
+		Scene.Tap("yesButton");
 		Assert.Equal("Mail sent.", Notice());
 		Assert.Equal(0, (long)P7ASave.instance.coin);
 		As("Amy", () => Assert.Equal(952, GameServer.Mail[0].coin));

@@ -216,7 +216,7 @@ public class GameTests : GameTest
 		Assert.True(Over());
 		Assert.False(Continue());
 		Assert.Equal("Score:" + score, Scene.ui.m_OverScoreTxt.text);
-		Assert.Equal("Best score:" + score, Scene.ui.m_OverBestScoreTxt.text);
+		Assert.Equal("[FF4747FF]New![-]Best score:" + score, Scene.ui.m_OverBestScoreTxt.text);
 		Assert.Equal("Trophies unlocked!", Notice());
 		Assert.True(Scene.game.m_UnLockControl.gameObject.activeSelf && Scene.game.m_UnLockControl.m_TrophyBtn.gameObject.activeSelf);
 		long board;
@@ -333,6 +333,12 @@ public class GameTests : GameTest
 		Assert.Equal("Connection failed. Please try again.", Notice());
 		Assert.False(Differs(b, Values()));
 		GameServer.Online = true;
+		// the server holds fewer gems than the save: it refuses, and the undo can be tried again
+		GameServer.statsQuery(new StatsQuery(StatsAction.spend, "gem", 1), (e, m) => Assert.Null(e));
+		Assert.True(Scene.Tap("m_BackBoxBtn"));
+		Assert.Equal("Connection failed. Please try again.", Notice());
+		Assert.False(Differs(b, Values()));
+		GameServer.statsQuery(new StatsQuery(StatsAction.earn, "gem", 1), (e, m) => Assert.Null(e));
 		Assert.True(Scene.Tap("m_BackBoxBtn"));
 		Assert.False(Differs(before[0], Values()));
 		Assert.Equal(0, Gem());

@@ -176,8 +176,9 @@ public class GuildTests : GameTest
 		GameServer.Online = false;
 		list.createName.Type("Tiles2\n");
 		Assert.Equal("Request failed.", Notice());
+		Assert.False(Scene.hud.transform.Find("Loading").gameObject.activeSelf);
 		GameServer.Online = true;
-		Assert.Equal(new long[] { 0, 130, 130 }, new[] { Me.guildID, (int)P7ASave.instance.gem, Earn("gem", 0) });
+		Assert.Equal(new long[] { 0, 130, 130, 1000 }, new[] { Me.guildID, (int)P7ASave.instance.gem, Earn("gem", 0), Earn("coin", 0) });
 	}
 
 	[Fact]
@@ -265,7 +266,7 @@ public class GuildTests : GameTest
 		Assert.Equal(new[] { "Merge on", "Merge on" }, new[] { mine.motto.text, GameServer.GuildDetails.motto });
 
 		Tap(mine.disbandButton);
-		Confirm("Leave the guild?", true);
+		Confirm("Disband the guild?", true);
 		Assert.True(list.gameObject.activeSelf && list.createButton.activeSelf);
 		Assert.Equal(0, Me.guildID);
 	}
@@ -348,6 +349,14 @@ public class GuildTests : GameTest
 		Assert.Equal("Hi all", Said());
 		Scene.Frames(400);
 		Assert.Equal(new[] { "Ann: me!", "Tester: Hi all" }, chat.textList.paragraphs.Skip(3));
+
+		// a refresh that fails does not end the updates
+		GameServer.Online = false;
+		Scene.Frames(200);
+		GameServer.Online = true;
+		Say("back");
+		Scene.Frames(400);
+		Assert.Equal("Ann: back", chat.textList.paragraphs.Last());
 	}
 
 	[Fact]

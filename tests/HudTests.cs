@@ -44,7 +44,7 @@ public class HudTests : GameTest
 	public void TheFirstStartOfAServerDayAppliesTheAccountOpensTheCheckinAndBeginsAClassicGame()
 	{
 		At(12, 0);
-		Played("Tester", "{\"gem\":1234}");
+		Played("Tester", "{\"gem\":1234,\"coin\":3000000000}");
 		At(14, 10);
 		Played("Rival", "{\"dailyGscore\":500}");
 		At(14, 30);
@@ -53,6 +53,7 @@ public class HudTests : GameTest
 		Assert.Equal(GameStates.Network.On, GameStates.m_Network);
 		Assert.Equal("Tester", Shown(Scene.hud.m_PlayerName));
 		Assert.Equal("1,234", Shown(Scene.hud.m_GemValue));
+		Assert.Equal(3000000000, (long)P7ASave.instance.coin);
 		Assert.True(Scene.menu.m_CheckinPanel.activeInHierarchy);
 		Assert.False(Scene.menu.m_MailPanel.activeInHierarchy);
 		Assert.Equal("(P7A 2048, Your tiles are waiting. Come back and play!, 12600)", Notification());
@@ -256,6 +257,14 @@ public class HudTests : GameTest
 		Tap(Scene.lobby.m_SettingBtn);
 		Assert.True(Scene.menu.gameObject.activeInHierarchy);
 		Assert.Equal(GameStates.MenuState.Open, GameStates.m_Menu);
+
+		// started again while the server is unreachable: the game offers no way back to the menu
+		GameServer.Release();
+		GameServer.Online = false;
+		Scene.Boot();
+		Assert.Equal(GameStates.Network.Off, GameStates.m_Network);
+		Assert.False(Scene.ui.m_BackMenuBtn.gameObject.activeSelf);
+		GameServer.Online = true;
 	}
 
 	[Fact]

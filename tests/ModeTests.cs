@@ -57,6 +57,13 @@ public class ModeTests : GameTest
 
 	static string Text(params UILabel[] labels) { return string.Join(", ", labels.Select(l => l.text)); }
 
+	// the time runs out and the player declines to continue
+	static void TimeOut()
+	{
+		for (int i = 0; i < 3000 && !Scene.ui.m_NoBtn.activeInHierarchy; i++) Scene.Frames(10);
+		Tap(Scene.ui.m_NoBtn);
+	}
+
 	[Fact]
 	public void TheSelectPanelOpensTheMoveModeWithAnOwnedThemeAndCloseGoesBackToTheLobby()
 	{
@@ -86,6 +93,8 @@ public class ModeTests : GameTest
 			if (Cells() != before) moves++;
 			Assert.Equal("NOW MOVES, " + moves, Text(Scene.ui.m_NowScoreTitle, Scene.ui.m_NowScoreTxt));
 		}
+		TimeOut();
+		Assert.Equal("Moves:" + moves + ", Fewest moves:99999", Text(Scene.ui.m_OverScoreTxt, Scene.ui.m_OverBestScoreTxt));
 	}
 
 	[Fact]
@@ -267,6 +276,8 @@ public class ModeTests : GameTest
 		NewRun();
 		Assert.Equal(board, Cells());
 		Assert.Equal(GameStates.GameMode.Special, GameStates.m_Mode);
+		TimeOut();
+		Assert.StartsWith("[FF4747FF]New![-]Best score:", Scene.ui.m_OverBestScoreTxt.text);
 	}
 
 	// a move-mode game saved after the given moves, with two 1024 tiles side by side in the top row
@@ -292,7 +303,7 @@ public class ModeTests : GameTest
 		Scene.Swipe("left");
 		Assert.Equal("2048", Scene.Board()[0, 0]);
 		Assert.True(ui.m_OverBtn.activeInHierarchy);
-		Assert.Equal("Moves:501, Fewest moves:501, 501", Text(ui.m_OverScoreTxt, ui.m_OverBestScoreTxt, ui.m_MaxScoreTxt));
+		Assert.Equal("Moves:501, [FF4747FF]New![-]Fewest moves:501, 501", Text(ui.m_OverScoreTxt, ui.m_OverBestScoreTxt, ui.m_MaxScoreTxt));
 		Assert.Equal(99498, Server()["bestMove"].AsLong);
 		GameServer.retreiveLeaderboard("dailyMmove", (e, m) => { });
 		Assert.Equal(99498, GameServer.readMyLongScore("dailyMmove"));

@@ -121,6 +121,7 @@ public class RankTests : GameTest
 		Assert.True(Scene.Tap("m_RankBtn"));
 		Assert.Equal(new[] { "", "" }, new[] { p.m_CompareValue.text, p.m_ItemList[0].m_PlayerName.text });
 		Assert.False(Scene.hud.transform.Find("Loading").gameObject.activeSelf);
+		UICamera.Tap(p.m_Rank44[2]);
 		GameServer.Online = true;
 		UICamera.Tap(p.m_Rank44[2]);
 		Assert.Equal("1 P0 150", Rows(p).Split(',')[0]);
@@ -273,6 +274,11 @@ public class RankTests : GameTest
 		Assert.Equal("Challenger", UITooltip.shownText);
 		Close(Scene.menu.m_ProfilePanel);
 		Assert.Null(UITooltip.shownText);
+		((Dictionary<string, long>)Me().GetType().GetField("items").GetValue(Me()))["TLE00003"] = 1;
+		GameServer.achieveQuery(Ok);
+		Assert.True(Scene.Tap("m_SettingBtn") && Scene.Tap("m_InformationBtn"));
+		Assert.Equal(new[] { true, false, false, true, true }, s.Select(x => x.sprite.color == Color.gray && x.back.color == Color.gray));
+		Close(Scene.menu.m_ProfilePanel);
 
 		Assert.True(Scene.Tap("m_SettingBtn") && Scene.Tap("m_InformationBtn"));
 		TitleItem t = Scene.titleItem;

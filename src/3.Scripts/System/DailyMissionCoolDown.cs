@@ -18,7 +18,7 @@ public class DailyMissionCoolDown : MonoBehaviour
 
 	private void OnDisable()
 	{
-		StopCoroutine (CheckCoolTime());
+		StopAllCoroutines ();
 	}
 
 	private IEnumerator CheckCoolTime()

@@ -308,7 +308,7 @@ public class GuildPanel: MBehaviour {
 	}
 	
 	public void Disband(){
-		ConfirmationWindow.Create(TextLocalization.Language.text("ExitAlliance"),delegate(bool confirm){
+		ConfirmationWindow.Create(TextLocalization.Language.text("DisbandAlliance"),delegate(bool confirm){
 			if(confirm){
 				Loading.Show(false);
 				GameServer.guildQuery (GuildAction.disband, GameServer.playerInfo.guildID, (err,message)=>{

@@ -38,6 +38,10 @@ public class RankPanel : MonoBehaviour,IRadioSwitch
     public RankType3 m_NowRankType3;
     public RankType4 m_NowRankType4;
 
+    private RankType2 m_LoadedRankType2;
+    private RankType3 m_LoadedRankType3;
+    private RankType4 m_LoadedRankType4;
+
     public int m_Start;
 	public RankItem[] m_ItemList;
 
@@ -112,6 +116,7 @@ public class RankPanel : MonoBehaviour,IRadioSwitch
 
         if (error != null)
         {
+            TextEffect.Notice(TextLocalization.Language.text("reportFail"));
 
             return;
         }
@@ -120,6 +125,9 @@ public class RankPanel : MonoBehaviour,IRadioSwitch
         m_NowRankType2 = RankType2.Gscore;
         m_NowRankType3 = RankType3.S4;
         m_NowRankType4 = RankType4.Daily;
+        m_LoadedRankType2 = m_NowRankType2;
+        m_LoadedRankType3 = m_NowRankType3;
+        m_LoadedRankType4 = m_NowRankType4;
 
         m_XXlist = XXList.Close;
         m_DWlist = DWList.Close;
@@ -439,9 +447,16 @@ public class RankPanel : MonoBehaviour,IRadioSwitch
 
         if (error != null)
         {
+            m_NowRankType2 = m_LoadedRankType2;
+            m_NowRankType3 = m_LoadedRankType3;
+            m_NowRankType4 = m_LoadedRankType4;
+            TextEffect.Notice(TextLocalization.Language.text("reportFail"));
 
             return;
         }
+        m_LoadedRankType2 = m_NowRankType2;
+        m_LoadedRankType3 = m_NowRankType3;
+        m_LoadedRankType4 = m_NowRankType4;
 
         ResetDataList();
 

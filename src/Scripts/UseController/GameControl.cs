@@ -74,6 +74,8 @@ public class GameControl : MBehaviour {
     private bool m_isInit = false;
     // 是否已經繼續遊戲過了
     private bool m_isNotOverGame = false;
+    // 這局是否破了紀錄
+    private bool m_isNewBest = false;
     // 結束是否是時間軸到了
     private bool m_isTimeOver = false;
     // 時間倒數運作中
@@ -467,6 +469,8 @@ public class GameControl : MBehaviour {
     void CheckServer(string err, string message) {
         if(err != null) {
             TextEffect.Notice(TextLocalization.Language.text("confirmResumeGame"));
+            m_UIControl.m_BackBoxBtn.GetComponent<BoxCollider>().enabled = true;
+            m_State = GameState.StopMove;
         } else {
             P7ASave.pay(InGameCurrency.gem, (int)m_CostGem);
             for(int i = 0; i < m_BoxInit.Length; i++) {
@@ -659,6 +663,7 @@ public class GameControl : MBehaviour {
         m_isTouch = false;
 
         m_isNotOverGame = false;
+        m_isNewBest = false;
 
         m_UIControl.m_GameTimeTxt.text = m_GameTime.ToString("#0.0");
         m_UIControl.m_BackBoxTxt.text = m_CostGem.ToString();
@@ -712,6 +717,7 @@ public class GameControl : MBehaviour {
         m_isTouch = false;
 
         m_isNotOverGame = P7ASave.instance.isnownotovergame;
+        m_isNewBest = false;
 
         m_UIControl.m_GameTimeTxt.text = m_GameTime.ToString("#0.0");
         m_UIControl.m_BackBoxTxt.text = m_CostGem.ToString();
@@ -1439,31 +1445,31 @@ public class GameControl : MBehaviour {
                 m_UIControl.m_OverScoreTxt.text = TextLocalization.Language.text("score") + ":" + m_NowScore.ToString();
                 if(m_Size == 0) {
                     P7ASave.instance.BestGScore = P7ASave.instance.BestGScore < m_NowScore ? m_NowScore : P7ASave.instance.BestGScore;
-                    m_UIControl.m_OverBestScoreTxt.text = m_NowScore > P7ASave.instance.BestGScore ? "[FF4747FF]New![-]" + TextLocalization.Language.text("bestscore") + ":" + m_NowScore.ToString() : TextLocalization.Language.text("bestscore") + ":" + P7ASave.instance.BestGScore.ToString();
+                    m_UIControl.m_OverBestScoreTxt.text = m_isNewBest ? "[FF4747FF]New![-]" + TextLocalization.Language.text("bestscore") + ":" + m_NowScore.ToString() : TextLocalization.Language.text("bestscore") + ":" + P7ASave.instance.BestGScore.ToString();
                 } else if(m_Size == 1) {
                     P7ASave.instance.BestGScore5 = P7ASave.instance.BestGScore5 < m_NowScore ? m_NowScore : P7ASave.instance.BestGScore5;
-                    m_UIControl.m_OverBestScoreTxt.text = m_NowScore > P7ASave.instance.BestGScore5 ? "[FF4747FF]New![-]" + TextLocalization.Language.text("bestscore") + ":" + m_NowScore.ToString() : TextLocalization.Language.text("bestscore") + ":" + P7ASave.instance.BestGScore5.ToString();
+                    m_UIControl.m_OverBestScoreTxt.text = m_isNewBest ? "[FF4747FF]New![-]" + TextLocalization.Language.text("bestscore") + ":" + m_NowScore.ToString() : TextLocalization.Language.text("bestscore") + ":" + P7ASave.instance.BestGScore5.ToString();
                 } else if(m_Size == 2) {
                     P7ASave.instance.BestGScore6 = P7ASave.instance.BestGScore6 < m_NowScore ? m_NowScore : P7ASave.instance.BestGScore6;
-                    m_UIControl.m_OverBestScoreTxt.text = m_NowScore > P7ASave.instance.BestGScore6 ? "[FF4747FF]New![-]" + TextLocalization.Language.text("bestscore") + ":" + m_NowScore.ToString() : TextLocalization.Language.text("bestscore") + ":" + P7ASave.instance.BestGScore6.ToString();
+                    m_UIControl.m_OverBestScoreTxt.text = m_isNewBest ? "[FF4747FF]New![-]" + TextLocalization.Language.text("bestscore") + ":" + m_NowScore.ToString() : TextLocalization.Language.text("bestscore") + ":" + P7ASave.instance.BestGScore6.ToString();
                 } else if(m_Size == 3) {
                     P7ASave.instance.BestGScore8 = P7ASave.instance.BestGScore8 < m_NowScore ? m_NowScore : P7ASave.instance.BestGScore8;
-                    m_UIControl.m_OverBestScoreTxt.text = m_NowScore > P7ASave.instance.BestGScore8 ? "[FF4747FF]New![-]" + TextLocalization.Language.text("bestscore") + ":" + m_NowScore.ToString() : TextLocalization.Language.text("bestscore") + ":" + P7ASave.instance.BestGScore8.ToString();
+                    m_UIControl.m_OverBestScoreTxt.text = m_isNewBest ? "[FF4747FF]New![-]" + TextLocalization.Language.text("bestscore") + ":" + m_NowScore.ToString() : TextLocalization.Language.text("bestscore") + ":" + P7ASave.instance.BestGScore8.ToString();
                 }
                 break;
             case GameStates.GameMode.Special://超耗記憶體
                 m_UIControl.m_OverScoreTxt.text = TextLocalization.Language.text("score") + ":" + m_NowScore.ToString();
                 P7ASave.instance.BestSScore = P7ASave.instance.BestSScore < m_NowScore ? m_NowScore : P7ASave.instance.BestSScore;
-                m_UIControl.m_OverBestScoreTxt.text = m_NowScore > P7ASave.instance.BestSScore ? "[FF4747FF]New![-]" + TextLocalization.Language.text("bestscore") + ":" + m_NowScore.ToString() : TextLocalization.Language.text("bestscore") + ":" + P7ASave.instance.BestSScore.ToString();
+                m_UIControl.m_OverBestScoreTxt.text = m_isNewBest ? "[FF4747FF]New![-]" + TextLocalization.Language.text("bestscore") + ":" + m_NowScore.ToString() : TextLocalization.Language.text("bestscore") + ":" + P7ASave.instance.BestSScore.ToString();
                 break;
             case GameStates.GameMode.RankTime://時間賽
                 m_UIControl.m_OverScoreTxt.text = TextLocalization.Language.text("levels") + ":" + m_NowLevel.ToString();
                 P7ASave.instance.BestTScore = P7ASave.instance.BestTScore < m_NowScore ? m_NowScore : P7ASave.instance.BestTScore;
-                m_UIControl.m_OverBestScoreTxt.text = m_NowLevel > P7ASave.instance.BestTLevel ? "[FF4747FF]New![-]" + TextLocalization.Language.text("bestlevel") + ":" + m_NowLevel.ToString() : TextLocalization.Language.text("bestlevel") + ":" + P7ASave.instance.BestTLevel.ToString();
+                m_UIControl.m_OverBestScoreTxt.text = m_isNewBest ? "[FF4747FF]New![-]" + TextLocalization.Language.text("bestlevel") + ":" + m_NowLevel.ToString() : TextLocalization.Language.text("bestlevel") + ":" + P7ASave.instance.BestTLevel.ToString();
                 break;
             case GameStates.GameMode.RankMove:
                 m_UIControl.m_OverScoreTxt.text = TextLocalization.Language.text("minmove") + ":" + m_MoveCount.ToString();
-                if(m_NowLevel >= 2048 && P7ASave.instance.MoveCount == 99999 || (P7ASave.instance.MoveCount == 0 || (99999 - P7ASave.instance.MoveCount) > m_MoveCount)) {
+                if(m_NowLevel >= 2048 && (P7ASave.instance.MoveCount == 99999 || m_isNewBest)) {
                     m_UIControl.m_OverBestScoreTxt.text = "[FF4747FF]New![-]" + TextLocalization.Language.text("bestmoves") + ":" + m_MoveCount.ToString();
                 } else {
                     m_UIControl.m_OverBestScoreTxt.text = TextLocalization.Language.text("bestmoves") + ":" + (99999 - P7ASave.instance.MoveCount).ToString();
@@ -1522,18 +1528,22 @@ public class GameControl : MBehaviour {
                 }
                 if(m_Size == 0) {
                     P7ASave.instance.BestGLevel = P7ASave.instance.BestGLevel < m_NowLevel ? m_NowLevel : P7ASave.instance.BestGLevel;
+                    m_isNewBest = m_isNewBest || P7ASave.instance.BestGScore < m_NowScore;
                     P7ASave.instance.BestGScore = P7ASave.instance.BestGScore < m_NowScore ? m_NowScore : P7ASave.instance.BestGScore;
                     m_UIControl.m_MaxScoreTxt.text = P7ASave.instance.BestGScore.ToString();
                 } else if(m_Size == 1) {
                     P7ASave.instance.BestGLevel5 = P7ASave.instance.BestGLevel5 < m_NowLevel ? m_NowLevel : P7ASave.instance.BestGLevel5;
+                    m_isNewBest = m_isNewBest || P7ASave.instance.BestGScore5 < m_NowScore;
                     P7ASave.instance.BestGScore5 = P7ASave.instance.BestGScore5 < m_NowScore ? m_NowScore : P7ASave.instance.BestGScore5;
                     m_UIControl.m_MaxScoreTxt.text = P7ASave.instance.BestGScore5.ToString();
                 } else if(m_Size == 2) {
                     P7ASave.instance.BestGLevel6 = P7ASave.instance.BestGLevel6 < m_NowLevel ? m_NowLevel : P7ASave.instance.BestGLevel6;
+                    m_isNewBest = m_isNewBest || P7ASave.instance.BestGScore6 < m_NowScore;
                     P7ASave.instance.BestGScore6 = P7ASave.instance.BestGScore6 < m_NowScore ? m_NowScore : P7ASave.instance.BestGScore6;
                     m_UIControl.m_MaxScoreTxt.text = P7ASave.instance.BestGScore6.ToString();
                 } else if(m_Size == 3) {
                     P7ASave.instance.BestGLevel8 = P7ASave.instance.BestGLevel8 < m_NowLevel ? m_NowLevel : P7ASave.instance.BestGLevel8;
+                    m_isNewBest = m_isNewBest || P7ASave.instance.BestGScore8 < m_NowScore;
                     P7ASave.instance.BestGScore8 = P7ASave.instance.BestGScore8 < m_NowScore ? m_NowScore : P7ASave.instance.BestGScore8;
                     m_UIControl.m_MaxScoreTxt.text = P7ASave.instance.BestGScore8 < m_NowScore ? m_NowScore.ToString() : P7ASave.instance.BestGScore8.ToString();
                 }
@@ -1548,11 +1558,13 @@ public class GameControl : MBehaviour {
                     }
                 }
                 P7ASave.instance.BestSLevel = P7ASave.instance.BestSLevel < m_NowLevel ? m_NowLevel : P7ASave.instance.BestSLevel;
+                m_isNewBest = m_isNewBest || P7ASave.instance.BestSScore < m_NowScore;
                 P7ASave.instance.BestSScore = P7ASave.instance.BestSScore < m_NowScore ? m_NowScore : P7ASave.instance.BestSScore;
                 m_UIControl.m_MaxScoreTxt.text = P7ASave.instance.BestSScore.ToString();
                 m_UIControl.m_NowScoreTxt.text = m_NowScore.ToString();
                 break;
             case GameStates.GameMode.RankTime://時間賽
+                m_isNewBest = m_isNewBest || P7ASave.instance.BestTLevel < m_NowLevel;
                 P7ASave.instance.BestTLevel = P7ASave.instance.BestTLevel < m_NowLevel ? m_NowLevel : P7ASave.instance.BestTLevel;
                 P7ASave.instance.BestTLevel = P7ASave.instance.BestTLevel < m_NowLevel ? m_NowLevel : P7ASave.instance.BestTLevel;
                 m_UIControl.m_MaxScoreTxt.text = P7ASave.instance.BestTLevel.ToString();
@@ -1561,6 +1573,7 @@ public class GameControl : MBehaviour {
             case GameStates.GameMode.RankMove:
                 m_UIControl.m_NowScoreTxt.text = m_MoveCount.ToString();
                 if(m_NowLevel >= 2048) {
+                    m_isNewBest = m_isNewBest || (99999 - P7ASave.instance.MoveCount) > m_MoveCount;
                     if((99999 - P7ASave.instance.MoveCount) > m_MoveCount)
                         P7ASave.instance.MoveCount = 99999 - m_MoveCount;
                     m_UIControl.m_MaxScoreTxt.text = (99999 - P7ASave.instance.MoveCount).ToString();

@@ -375,7 +375,7 @@ public class UIControl : MonoBehaviour
 			m_BackLobbyBtn.SetActive(false);
 		}
 		
-		if(P7ASave.instance.PlayCount >= 10)
+		if(P7ASave.instance.PlayCount >= 10 && GameStates.m_Mode != GameStates.GameMode.No && GameStates.m_Network == GameStates.Network.On)
 		{
 			m_BackMenuBtn.SetActive(true);
 		}

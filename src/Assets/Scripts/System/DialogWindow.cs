@@ -137,6 +137,7 @@ public class DialogWindow : MonoBehaviour {
         
         window.SetActive(false);
         if (cb != null) cb(true);
+        if (dialogs.Count > 0) StartCoroutine(dialogLoop());
     }
 
     IEnumerator windowFadeOut(float speed)

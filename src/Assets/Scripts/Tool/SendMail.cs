@@ -149,10 +149,11 @@ public class SendMail : MBehaviour
 			}
 			if (this.coinSent > 0L && this.coinSent < 100L)
 			{
-				this.coinSent = 1L;
+				this.coinSent = 100L;
 			}
 			if (!P7ASave.canAfford(new ItemCost(InGameCurrency.coin, this.coinCost)))
 			{
+				TextEffect.Notice(TextLocalization.Language.text("cannotAffordCoin"));
 			}
 			else
 			{
@@ -160,6 +161,7 @@ public class SendMail : MBehaviour
 				int.TryParse(this.receiverID.value.Replace(".", string.Empty), out this.receiver);
 				if (this.receiver < 100000000)
 				{
+					TextEffect.Notice(TextLocalization.Language.text("sendiderror"));
 				}
 				else
 				{
@@ -170,7 +172,7 @@ public class SendMail : MBehaviour
 					}
 					else
 					{
-						ZallaDexLogin.GameServer.sendMail(this.receiver, this.subject.value, this.message.value, this.coinSent, new ZallaDexLogin.ZallaDexProfileCallback(this.OnMailSent));
+						ConfirmationWindow.Create(TextLocalization.Language.text("confirmSendCoin").Replace("[coin]", this.coinSent.ToString()).Replace("[cost]", this.coinCost.ToString()), new GenericCallback<bool>(this.OnConfirmSending));
 					}
 				}
 			}

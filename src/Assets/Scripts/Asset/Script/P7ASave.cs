@@ -135,6 +135,10 @@ public class P7ASave
 				return (int)instance.credit >= cost.amount;
 			case InGameCurrency.gem:
 				return (int)instance.gem >= cost.amount;
+			case InGameCurrency.tickC:
+				return (int)instance.ticketC >= cost.amount;
+			case InGameCurrency.tickG:
+				return (int)instance.ticketG >= cost.amount;
 			default:
 				return false;
 		}
@@ -304,7 +308,7 @@ public class P7ASave
 			return;
 		instance.level = json ["playerLvl"].AsInt;
 		instance.xp = json ["xp"].AsInt;
-		instance.coin = (long)json ["coin"].AsInt;
+		instance.coin = json ["coin"].AsLong;
 		instance.credit = json ["credit"].AsInt;
 		instance.gem = json ["gem"].AsInt;
 		instance.ticketC = json ["tickC"].AsInt;
@@ -334,7 +338,7 @@ public class P7ASave
 		instance.RemoveBox = json ["removebox"].AsLong;
 		instance.MoveCount = json ["bestMove"].AsLong;
 
-		instance.topCoin = (long)json ["topCoin"].AsInt;
+		instance.topCoin = json ["topCoin"].AsLong;
 
 		instance.PlayCount = json ["unlocklevel"].AsInt;
 	}

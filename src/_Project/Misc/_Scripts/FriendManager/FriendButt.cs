@@ -103,6 +103,7 @@ public class FriendButt : MonoBehaviour {
             m_acceptButton.SetActive(false);
             m_refuseButton.SetActive(false);
             m_cancelButton.SetActive(false);
+            m_sendMailButton.SetActive(false);
         }
     }
     
@@ -147,6 +148,8 @@ public class FriendButt : MonoBehaviour {
     
     void OnModifyFinish(string error, string message) {
         Loading.Hide();
+        if (error != null)
+            TextEffect.Notice(TextLocalization.Language.text("reportFail"));
         m_ManagerPanel.SendMessage("OnDataModify");
     }
     

@@ -63,8 +63,8 @@ public class GuildChat : MonoBehaviour
                     }
                 }
             }
-            GoUtil.Delay(RefreshChat, 3.6f, true);
         }
+        GoUtil.Delay(RefreshChat, 3.6f, true);
     }
     
     void InputSetActive(bool On) {

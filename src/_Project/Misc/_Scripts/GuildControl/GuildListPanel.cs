@@ -199,6 +199,7 @@ public class GuildListPanel : MBehaviour
     
     void OnGetMoney(string err, string message) {
         if (err != null) {
+            Loading.Hide();
             TextEffect.Notice(TextLocalization.Language.text("reportFail"));
             return;
         }
@@ -207,7 +208,11 @@ public class GuildListPanel : MBehaviour
     
     void OnGuildCreated(string error, string message) {
         Loading.Hide();
-        if (error != null) return;
+        if (error != null) {
+            GameServer.statsQuery(new StatsQuery(StatsAction.spend, "coin", 10000), ServerProgram);
+            TextEffect.Notice(TextLocalization.Language.text("reportFail"));
+            return;
+        }
         
         canApply = false;
         GameServer.statsQuery(new StatsQuery(StatsAction.spend, "gem", CreateGuildGem), ServerProgram);
