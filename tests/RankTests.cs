@@ -274,13 +274,11 @@ public class RankTests : GameTest
 		Assert.Equal("Challenger", UITooltip.shownText);
 		Close(Scene.menu.m_ProfilePanel);
 		Assert.Null(UITooltip.shownText);
+
 		((Dictionary<string, long>)Me().GetType().GetField("items").GetValue(Me()))["TLE00003"] = 1;
 		GameServer.achieveQuery(Ok);
 		Assert.True(Scene.Tap("m_SettingBtn") && Scene.Tap("m_InformationBtn"));
 		Assert.Equal(new[] { true, false, false, true, true }, s.Select(x => x.sprite.color == Color.gray && x.back.color == Color.gray));
-		Close(Scene.menu.m_ProfilePanel);
-
-		Assert.True(Scene.Tap("m_SettingBtn") && Scene.Tap("m_InformationBtn"));
 		TitleItem t = Scene.titleItem;
 		t.Init();
 		string key = null;
