@@ -132,8 +132,8 @@ public static partial class Scene
 		}
 		UIToggle[] themes = { select.m_NoneToggle, select.m_LokkiToggle, select.m_SheepToggle };
 		for (int i = 0; i < 3; i++) Click(themes[i].gameObject, select, "SetTexture" + i);
-		BuildFriends(root);
-		BuildGuild(root);
+		BuildFriends();
+		BuildGuild();
 		BuildPanels(root);
 	}
 

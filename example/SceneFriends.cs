@@ -8,7 +8,7 @@ public static partial class Scene
 	public static ExistFriendPanel friends;
 	public static SendMail sendMail;
 
-	static void BuildFriends(GameObject root)
+	static void BuildFriends()
 	{
 		GameObject panel = menu.m_FriendPanel;
 		sendMail = Add<SendMail>(panel, "SendMail");

@@ -7,7 +7,7 @@ public static partial class Scene
 	public static GuildChat guildChat;
 
 	// the guild window in the menu's guild panel: the list of guilds (details, create), my guild (members, applicants, motto) and its chat
-	static void BuildGuild(GameObject root)
+	static void BuildGuild()
 	{
 		GameObject w = menu.m_GuildPanel;
 		guild = w.AddComponent<GuildControl>();

@@ -43,7 +43,7 @@ public static partial class Scene
 		{
 			int idx = 3 + i;
 			GameObject board = Button(go, boards[i]);
-			UIEventListener.Get(board).onClick = delegate { ((IRadioSwitch)rank).SetPanel(idx); };
+			UIEventListener.Get(board).onClick = delegate { rank.SetPanel(idx); };
 			if (i > 0) rank.m_Rank44[i - 1] = board;
 		}
 		Fill(rank);

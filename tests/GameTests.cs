@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using ZallaDexLogin;
 
-// The game's own jobs: the classic game, game over and continue, undo, removing a tile, restart
+// The game itself: the classic game, game over and continue, undo, removing a tile, restart
 public class GameTests : GameTest
 {
 	readonly List<long[,]> before = new List<long[,]>();
