@@ -24,7 +24,7 @@ public class ObjectPool : MonoBehaviour
 		GameObject obj = m_Pool[name].Find(o => !o.activeSelf);
 		if (obj == null)
 		{
-			obj = Instantiate(m_Prefabs[name]) as GameObject;
+			obj = Instantiate(m_Prefabs[name]);
 			obj.transform.parent = transform;
 			m_Pool[name].Add(obj);
 		}

@@ -60,7 +60,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogException(Exception e) { Engine.LogException(e); }
 	}
 
 	public class PlayerPrefs

@@ -12,7 +12,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return m_Name; } set { m_Name = value; } }
 
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null, false); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, false); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, true); }
 
@@ -169,12 +168,6 @@ namespace UnityEngine
 			Engine.s_Coroutines.Add(co);
 			Engine.Advance(co);
 			return co;
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine co in Engine.s_Coroutines)
-				if (co.m_Owner == this && co.m_Routine == routine) co.m_Done = true;
 		}
 
 		public void StopAllCoroutines()

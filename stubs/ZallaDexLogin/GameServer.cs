@@ -212,7 +212,7 @@ namespace ZallaDexLogin
 			GuildDetails = new Guild();
 			if (a == null)
 				return;
-			G g = guilds.Find(x => x.id == a.guildID);
+			GuildRecord g = guilds.Find(x => x.id == a.guildID);
 			playerInfo = new PlayerInfo { id = a.id, nick = a.nick, canCheckin = a.checkin, guildID = a.guildID, guildRole = a.guildRole, guildTime = a.guildTime, guildName = g?.name ?? "" };
 			ItemList = J(a.items.Where(x => x.Value > 0).ToDictionary(x => x.Key, x => x.Value));
 			Achieve = J(new { vip = a.vip });

@@ -37,7 +37,7 @@ namespace ZallaDexLogin
 			}
 		}
 
-		class G
+		class GuildRecord
 		{
 			public int id;
 			public string name, motto = "";
@@ -51,7 +51,7 @@ namespace ZallaDexLogin
 		static readonly string[] currencies = { "coin", "credit", "gem", "tickC", "tickG" };
 
 		static List<Account> accounts;
-		static List<G> guilds;
+		static List<GuildRecord> guilds;
 		static Dictionary<string, Dictionary<int, (long score, long period)>> boards;
 		static Dictionary<string, List<(int id, Ranking r)>> loaded;
 		static Account me;
@@ -66,13 +66,13 @@ namespace ZallaDexLogin
 			Clock = () => DateTime.Now;
 			lang = "en";
 			accounts = new List<Account>();
-			guilds = new List<G>();
+			guilds = new List<GuildRecord>();
 			boards = new Dictionary<string, Dictionary<int, (long, long)>>();
 			nextGuild = nextChat = 0;
 			Session(null);
 		}
 
-		class State { public List<Account> accounts; public List<G> guilds; public Dictionary<string, Dictionary<int, (long, long)>> boards; public int nextGuild, nextChat; }
+		class State { public List<Account> accounts; public List<GuildRecord> guilds; public Dictionary<string, Dictionary<int, (long, long)>> boards; public int nextGuild, nextChat; }
 
 		// the server's state between runs of the host: players, guilds and boards
 		public static string Save() { return JsonSerializer.Serialize(new State { accounts = accounts, guilds = guilds, boards = boards, nextGuild = nextGuild, nextChat = nextChat }, Options); }
@@ -235,11 +235,11 @@ namespace ZallaDexLogin
 
 		static bool Clerk(Account a) { return a.guildID > 0 && a.guildRole > Guild.Applicant && a.guildRole < Guild.Left; }
 
-		static G MyGuild() { return Clerk(me) ? guilds.Find(g => g.id == me.guildID) : throw new Refused("not in a guild"); }
+		static GuildRecord MyGuild() { return Clerk(me) ? guilds.Find(g => g.id == me.guildID) : throw new Refused("not in a guild"); }
 
 		static long WeekScore(Account a) { return Board("weekGscore").FirstOrDefault(x => x.id == a.id).r?.score ?? 0; }
 
-		static Guild Build(G g)
+		static Guild Build(GuildRecord g)
 		{
 			if (g == null)
 				return new Guild();
@@ -252,7 +252,7 @@ namespace ZallaDexLogin
 
 		static string GuildOp(GuildAction action, int guildID, int memberID, string arg)
 		{
-			G g = guilds.Find(x => x.id == guildID);
+			GuildRecord g = guilds.Find(x => x.id == guildID);
 			Account m = Find(memberID);
 			int role = me.guildRole, target = m != null && m.guildID == guildID && guildID > 0 ? m.guildRole : -1;
 			bool free = me.guildID == 0 || role == Guild.Left && (ServerTime - me.guildTime).TotalHours > 24;
@@ -267,7 +267,7 @@ namespace ZallaDexLogin
 						throw new Refused("cannot create");
 					// the maker's server takes 10000 coins for a guild (P7A's client earns them first and charges gems)
 					Change(me.stats, "coin", -10000);
-					guilds.Add(g = new G { id = ++nextGuild, name = arg });
+					guilds.Add(g = new GuildRecord { id = ++nextGuild, name = arg });
 					me.guildID = detailsID = g.id;
 					me.guildRole = Guild.GuildMaster;
 					return "";

@@ -90,7 +90,7 @@ public class GuildPanel: MBehaviour {
 		buttons [0] = button;
 
 		for (int i=1; i<buttons.Length; i++) {
-			buttons [i] = GameObject.Instantiate (button) as GuildMemberItem;
+			buttons [i] = GameObject.Instantiate (button);
 			buttons [i].transform.parent = button.transform.parent;
 			buttons [i].transform.localScale = button.transform.localScale;
 			buttons [i].transform.localPosition = button.transform.localPosition + Vector3.up * rowHeight * (-i);
@@ -102,7 +102,7 @@ public class GuildPanel: MBehaviour {
 		buttons2[0] = button2;
 		
 		for (int i=1; i<buttons2.Length; i++) {
-			buttons2 [i] = GameObject.Instantiate (button2) as GuildMemberItem;
+			buttons2 [i] = GameObject.Instantiate (button2);
 			buttons2 [i].transform.parent = button2.transform.parent;
 			buttons2 [i].transform.localScale = button2.transform.localScale;
 			buttons2 [i].transform.localPosition = button2.transform.localPosition + Vector3.up * rowHeight2 * (-i);

@@ -29,7 +29,7 @@ public class TitlePanel : MBehaviour {
 		spriteList = new TitleSprite[ num ];
 		spriteList[0] = template;
 		for(int i=1; i<num; i++){
-			spriteList[i] = GameObject.Instantiate(template) as TitleSprite;
+			spriteList[i] = GameObject.Instantiate(template);
 			spriteList[i].transform.parent = template.transform.parent;
 			spriteList[i].transform.localScale = template.transform.localScale;
 			spriteList[i].transform.localPosition = new Vector3(-288+192*(i%4), 200-70*(i/4),0);

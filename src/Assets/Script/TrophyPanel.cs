@@ -21,7 +21,7 @@ public class TrophyPanel : MBehaviour {
 		buttons[0].Setup(0);
 		
 		for (int i=1; i<buttons.Length; i++) {
-			buttons [i] = GameObject.Instantiate (button) as TrophyButt;
+			buttons [i] = GameObject.Instantiate (button);
 			buttons [i].transform.parent = button.transform.parent;
 			buttons [i].transform.localScale = button.transform.localScale;
 			buttons [i].transform.localPosition = button.transform.localPosition + Vector3.up * rowHeight * (-i);

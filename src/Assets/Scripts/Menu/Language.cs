@@ -37,7 +37,7 @@ namespace TextLocalization
 				if (span.TotalHours > 1)
 					return Convert.ToInt32(span.TotalHours).ToString() + text("hoursAgo");
 				if (span.Minutes > 1)
-					return Convert.ToInt32(span.Minutes).ToString() + text("minutesAgo");
+					return span.Minutes.ToString() + text("minutesAgo");
 			}
 			return text("lessMinutes");
 		}

@@ -28,7 +28,7 @@ public class RepeatSpriteBoundary : MonoBehaviour
 		{
 			for (int j = 0; j <= y; j++) 
 			{
-				GameObject tile = Instantiate(spawn) as GameObject;
+				GameObject tile = Instantiate(spawn);
 				tile.transform.position = transform.position + new Vector3(spriteSize.x * i, spriteSize.y * j, 0);
 				tile.transform.parent = transform;
 				SpriteRenderer tileSprite = tile.GetComponent<SpriteRenderer>();
@@ -37,7 +37,7 @@ public class RepeatSpriteBoundary : MonoBehaviour
 
 				if(i > 0 && j > 0)
 				{
-					GameObject mirror = Instantiate(spawn) as GameObject;
+					GameObject mirror = Instantiate(spawn);
 					mirror.transform.position = transform.position + new Vector3(spriteSize.x * -1 * i, spriteSize.y * -1 * j, 0);
 					mirror.transform.parent = transform;
 					SpriteRenderer mirrorSprite = mirror.GetComponent<SpriteRenderer>();
@@ -47,7 +47,7 @@ public class RepeatSpriteBoundary : MonoBehaviour
 
 				if(i > 0)
 				{
-					GameObject mirror = Instantiate(spawn) as GameObject;
+					GameObject mirror = Instantiate(spawn);
 					mirror.transform.position = transform.position + new Vector3(spriteSize.x * -1 * i, spriteSize.y * j, 0);
 					mirror.transform.parent = transform;
 					SpriteRenderer mirrorSprite = mirror.GetComponent<SpriteRenderer>();
@@ -57,7 +57,7 @@ public class RepeatSpriteBoundary : MonoBehaviour
 
 				if(j > 0)
 				{
-					GameObject mirror = Instantiate(spawn) as GameObject;
+					GameObject mirror = Instantiate(spawn);
 					mirror.transform.position = transform.position + new Vector3(spriteSize.x * i, spriteSize.y * -1 * j, 0);
 					mirror.transform.parent = transform;
 					SpriteRenderer mirrorSprite = mirror.GetComponent<SpriteRenderer>();

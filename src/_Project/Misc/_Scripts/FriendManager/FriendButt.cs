@@ -37,14 +37,14 @@ public class FriendButt : MonoBehaviour {
         if (GameServer.ServerTime > iData.lastSeen) {
             TimeSpan span = GameServer.ServerTime - iData.lastSeen;
             if (span.TotalDays > 1) {
-                int leftDay = Convert.ToInt32(span.TotalDays);
-                m_cooldown.text = leftDay.ToString()+TextLocalization.Language.text("daysAgo");
+                int daysAgo = Convert.ToInt32(span.TotalDays);
+                m_cooldown.text = daysAgo.ToString()+TextLocalization.Language.text("daysAgo");
             }else if (span.TotalHours > 1) {
-                int leftHour = Convert.ToInt32(span.TotalHours);
-                m_cooldown.text = leftHour.ToString()+TextLocalization.Language.text("hoursAgo");
+                int hoursAgo = Convert.ToInt32(span.TotalHours);
+                m_cooldown.text = hoursAgo.ToString()+TextLocalization.Language.text("hoursAgo");
             }else if (span.Minutes > 1) {
-                int leftMin = Convert.ToInt32(span.Minutes);
-                m_cooldown.text = leftMin.ToString()+TextLocalization.Language.text("minutesAgo");
+                int minutesAgo = span.Minutes;
+                m_cooldown.text = minutesAgo.ToString()+TextLocalization.Language.text("minutesAgo");
             }else {
                 m_cooldown.text = TextLocalization.Language.text("lessMinutes");
             }

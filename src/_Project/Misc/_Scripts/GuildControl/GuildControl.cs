@@ -20,7 +20,7 @@ public class GuildControl : MonoBehaviour
 
     void OnEnable()
     {
-        if (GameServer.playerInfo.guildID > 0 && GameServer.playerInfo.guildRole > 0 && GameServer.playerInfo.guildRole < 99)
+        if (GameServer.playerInfo.guildID > 0 && GameServer.playerInfo.guildRole > Guild.Applicant && GameServer.playerInfo.guildRole < Guild.Left)
         {
             MyGuild.SetActive(true);
             GuildList.SetActive(false);

@@ -51,8 +51,8 @@ public class GuildListPanel : MBehaviour
     
     void ReloadButtons()
     {
-        bool isClerk = GameServer.playerInfo.guildID > 0 && GameServer.playerInfo.guildRole > 0 && GameServer.playerInfo.guildRole < 99;
-        bool isApplying = GameServer.playerInfo.guildID > 0 && GameServer.playerInfo.guildRole == 0;
+        bool isClerk = GameServer.playerInfo.guildID > 0 && GameServer.playerInfo.guildRole > Guild.Applicant && GameServer.playerInfo.guildRole < Guild.Left;
+        bool isApplying = GameServer.playerInfo.guildID > 0 && GameServer.playerInfo.guildRole == Guild.Applicant;
 
         createButton.SetActive(!isClerk && !isApplying && (GameServer.ServerTime - GameServer.playerInfo.guildTime).TotalHours > 24);
         backButton.SetActive(isClerk);
@@ -63,7 +63,7 @@ public class GuildListPanel : MBehaviour
     void OnListReceived(string error, string message) {
         Loading.Hide();
 
-        canApply = GameServer.playerInfo.guildID == 0 || (GameServer.playerInfo.guildRole == 99 && (GameServer.ServerTime - GameServer.playerInfo.guildTime).TotalHours > 24);
+        canApply = GameServer.playerInfo.guildID == 0 || (GameServer.playerInfo.guildRole == Guild.Left && (GameServer.ServerTime - GameServer.playerInfo.guildTime).TotalHours > 24);
         
         if (!buttonInited) {
             InitButtons();
@@ -86,7 +86,7 @@ public class GuildListPanel : MBehaviour
         buttons = new GuildListItem[buttonCount];
         buttons[0] = button;
         for (int i=1; i<buttons.Length; i++) {
-            buttons[i] = Instantiate(button) as GuildListItem;
+            buttons[i] = Instantiate(button);
             buttons[i].transform.parent = button.transform.parent;
             buttons[i].transform.localScale = button.transform.localScale;
             buttons[i].transform.localPosition = button.transform.localPosition + Vector3.up * rowHeight * (-i);
@@ -184,7 +184,7 @@ public class GuildListPanel : MBehaviour
     public void OnCreateSubmit()
     {
         createName.value = createName.value.Replace("\n", string.Empty);
-        if ((int)P7ASave.instance.gem < CreateGuildGem) {
+        if (P7ASave.instance.gem < CreateGuildGem) {
             TextEffect.Notice(TextLocalization.Language.text("cannotAffordGem"));
             return;
         }
@@ -209,19 +209,19 @@ public class GuildListPanel : MBehaviour
     void OnGuildCreated(string error, string message) {
         Loading.Hide();
         if (error != null) {
-            GameServer.statsQuery(new StatsQuery(StatsAction.spend, "coin", 10000), ServerProgram);
+            GameServer.statsQuery(new StatsQuery(StatsAction.spend, "coin", 10000), IgnoreReply);
             TextEffect.Notice(TextLocalization.Language.text("reportFail"));
             return;
         }
         
         canApply = false;
-        GameServer.statsQuery(new StatsQuery(StatsAction.spend, "gem", CreateGuildGem), ServerProgram);
-        P7ASave.pay (InGameCurrency.gem, (long)CreateGuildGem);
+        GameServer.statsQuery(new StatsQuery(StatsAction.spend, "gem", CreateGuildGem), IgnoreReply);
+        P7ASave.pay (InGameCurrency.gem, CreateGuildGem);
         GuildControl.Instance.GuildList.SetActive (false);
         GuildControl.Instance.MyGuild.SetActive (true);
     }
     
-    void ServerProgram(string err, string  message) {
+    void IgnoreReply(string err, string  message) {
     }
     
     public void JoinGuild(int guildID)
