@@ -173,9 +173,9 @@ public class GameControl : MBehaviour {
         m_State = GameState.Create;
         m_Size = _Size;
         m_PlayTexture = _texture;
-        if(_texture == 1) {
+        if(_texture == (int)TextureState.Lokki) {
             MasterAudio.ChangePlaylistByName("LokkiBGM");
-        } else if(_texture == 2) {
+        } else if(_texture == (int)TextureState.Sheep) {
             MasterAudio.ChangePlaylistByName("SheepBGM");
         }
         if(m_isInit) {
@@ -198,11 +198,11 @@ public class GameControl : MBehaviour {
 
         m_isTimeCountdown = false;
 
-        if(_texture == 1) {
+        if(_texture == (int)TextureState.Lokki) {
             m_BG.spriteName = "lokkiBG";
             m_BG.applyGradient = false;
             NguiUtil.SetColor(m_BG, Color.white);
-        } else if(_texture == 2) {
+        } else if(_texture == (int)TextureState.Sheep) {
             m_BG.spriteName = "sheepBG";
             m_BG.applyGradient = false;
             NguiUtil.SetColor(m_BG, Color.white);
@@ -535,8 +535,8 @@ public class GameControl : MBehaviour {
             } else {
                 m_RecordCount = m_RecordCount - 1;
             }
-            int temp = TextLocalization.Language.text("item01") == "item01" ? 2 : int.Parse(TextLocalization.Language.text("item01"));
-            m_CostGem *= temp;
+            int costFactor = TextLocalization.Language.text("item01") == "item01" ? 2 : int.Parse(TextLocalization.Language.text("item01"));
+            m_CostGem *= costFactor;
             m_UIControl.m_BackBoxTxt.text = m_CostGem.ToString();
 
             for(int x = 0; x < 14; x++) {
@@ -807,7 +807,7 @@ public class GameControl : MBehaviour {
     }
 
     // 上下左右移動
-    IEnumerator KeyMove(int _Idx) {
+    IEnumerator KeyMove(int _direction) {
         if(m_State == GameState.StopMove) {
 
             m_AnimationSpeed = 9f + (SystemSettings.SettingData.instance.movespeed * 6f);
@@ -834,7 +834,7 @@ public class GameControl : MBehaviour {
             }
 
 
-            switch(_Idx) {
+            switch(_direction) {
                 case 0:
                     // 上
                     // 推方塊
@@ -1312,8 +1312,8 @@ public class GameControl : MBehaviour {
     // 互動結束
     void CheckOverGame() {
         long[] _BoxValue = new long[m_Box.GetLength(0)];
-        bool isOver_x = false;
-        bool isOver_y = false;
+        bool canMove_x = false;
+        bool canMove_y = false;
         // 左右判斷式
         for(int x = 0; x < m_Box.GetLength(0); x++) {
             for(int y = 0; y < m_Box.GetLength(1); y++) {
@@ -1329,7 +1329,7 @@ public class GameControl : MBehaviour {
                 if(_BoxValue[y] <= 0) {
                     for(int i = y + 1; i < _BoxValue.Length; i++) {
                         if(_BoxValue[i] > 0) {
-                            isOver_x = true;
+                            canMove_x = true;
                             break;
                         }
                     }
@@ -1339,7 +1339,7 @@ public class GameControl : MBehaviour {
             for(int i = 0; i < _BoxValue.Length; i++) {
                 if(i < _BoxValue.Length - 1) {
                     if(_BoxValue[i] > 0 && _BoxValue[i] == _BoxValue[i + 1]) {
-                        isOver_x = true;
+                        canMove_x = true;
                         break;
                     }
                 }
@@ -1349,7 +1349,7 @@ public class GameControl : MBehaviour {
                 if(_BoxValue[y] <= 0) {
                     for(int i = y - 1; i >= 0; i--) {
                         if(_BoxValue[i] > 0) {
-                            isOver_x = true;
+                            canMove_x = true;
                             break;
                         }
                     }
@@ -1359,7 +1359,7 @@ public class GameControl : MBehaviour {
             for(int i = _BoxValue.Length - 1; i >= 0; i--) {
                 if(i > 0) {
                     if(_BoxValue[i] > 0 && _BoxValue[i] == _BoxValue[i - 1]) {
-                        isOver_x = true;
+                        canMove_x = true;
                         break;
                     }
                 }
@@ -1378,7 +1378,7 @@ public class GameControl : MBehaviour {
                 if(_BoxValue[y] <= 0) {
                     for(int i = y + 1; i < _BoxValue.Length; i++) {
                         if(_BoxValue[i] > 0) {
-                            isOver_y = true;
+                            canMove_y = true;
                             break;
                         }
                     }
@@ -1388,7 +1388,7 @@ public class GameControl : MBehaviour {
             for(int i = 0; i < _BoxValue.Length; i++) {
                 if(i < _BoxValue.Length - 1) {
                     if(_BoxValue[i] > 0 && _BoxValue[i] == _BoxValue[i + 1]) {
-                        isOver_y = true;
+                        canMove_y = true;
                         break;
                     }
                 }
@@ -1398,7 +1398,7 @@ public class GameControl : MBehaviour {
                 if(_BoxValue[y] <= 0) {
                     for(int i = y - 1; i >= 0; i--) {
                         if(_BoxValue[i] > 0) {
-                            isOver_y = true;
+                            canMove_y = true;
                             break;
                         }
                     }
@@ -1408,7 +1408,7 @@ public class GameControl : MBehaviour {
             for(int i = _BoxValue.Length - 1; i >= 0; i--) {
                 if(i > 0) {
                     if(_BoxValue[i] > 0 && _BoxValue[i] == _BoxValue[i - 1]) {
-                        isOver_y = true;
+                        canMove_y = true;
                         break;
                     }
                 }
@@ -1416,11 +1416,11 @@ public class GameControl : MBehaviour {
         }
 
         //結束遊戲或時間到
-        if(!isOver_x && !isOver_y || m_State == GameState.Over) {
+        if(!canMove_x && !canMove_y || m_State == GameState.Over) {
             m_State = GameState.Over;
             P7ASave.instance.isPlayGame = false;
             P7ASave.save();
-            m_isTimeOver = isOver_x || isOver_y;
+            m_isTimeOver = canMove_x || canMove_y;
 
             if (!m_isNotOverGame) {
                 m_isNotOverGame = true;
@@ -1497,9 +1497,9 @@ public class GameControl : MBehaviour {
             }
         }
 
-        if(m_PlayTexture == 1) {
+        if(m_PlayTexture == (int)TextureState.Lokki) {
             P7ASave.instance.BestLokkiLevel = P7ASave.instance.BestLokkiLevel < m_NowLevel ? m_NowLevel : P7ASave.instance.BestLokkiLevel;
-        } else if(m_PlayTexture == 2) {
+        } else if(m_PlayTexture == (int)TextureState.Sheep) {
             P7ASave.instance.BestSheepLevel = P7ASave.instance.BestSheepLevel < m_NowLevel ? m_NowLevel : P7ASave.instance.BestSheepLevel;
         }
 
@@ -1566,7 +1566,6 @@ public class GameControl : MBehaviour {
             case GameStates.GameMode.RankTime://時間賽
                 m_isNewBest = m_isNewBest || P7ASave.instance.BestTLevel < m_NowLevel;
                 P7ASave.instance.BestTLevel = P7ASave.instance.BestTLevel < m_NowLevel ? m_NowLevel : P7ASave.instance.BestTLevel;
-                P7ASave.instance.BestTLevel = P7ASave.instance.BestTLevel < m_NowLevel ? m_NowLevel : P7ASave.instance.BestTLevel;
                 m_UIControl.m_MaxScoreTxt.text = P7ASave.instance.BestTLevel.ToString();
                 m_UIControl.m_NowScoreTxt.text = m_NowLevel.ToString();
                 break;
@@ -1629,8 +1628,8 @@ public class GameControl : MBehaviour {
         for(int x = 0; x < m_Box.GetLength(0); x++) {
             for(int y = 0; y < m_Box.GetLength(1); y++) {
                 if(m_Box[x, y] != null) {
-                    int quesA = m_Box[x, y].m_nowX * 10 + m_Box[x, y].m_nowY;
-                    i_ArrayList.Remove(quesA);
+                    int cellKey = m_Box[x, y].m_nowX * 10 + m_Box[x, y].m_nowY;
+                    i_ArrayList.Remove(cellKey);
                     i_Count += 1;
                 }
             }
