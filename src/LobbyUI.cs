@@ -349,7 +349,7 @@ public class LobbyUI : MonoBehaviour {
 		ZallaDexAds.AdsController.BilOsanaShowADS(false, false);
 		
 		int tType = (int)(m_TypeScrollView.clipOffset.x/280f);
-		m_GameControl.LoadGame(tType,0);
+		m_GameControl.LoadGame(tType,(int)GameControl.TextureState.MainCatBlue);
 		
 		StartCoroutine(WaitTimeLobby(0.5f));
 	}
@@ -366,7 +366,7 @@ public class LobbyUI : MonoBehaviour {
 		
 		ZallaDexAds.AdsController.BilOsanaShowADS(false, false);
 		int tType = (int)(m_TypeScrollView.clipOffset.x/280f);
-		m_GameControl.LoadGame(tType,1);
+		m_GameControl.LoadGame(tType,(int)GameControl.TextureState.Lokki);
 		
 		StartCoroutine(WaitTimeLobby(0.5f));
 	}
@@ -407,7 +407,7 @@ public class LobbyUI : MonoBehaviour {
 		
 		ZallaDexAds.AdsController.BilOsanaShowADS(false, false);
 		int tType = (int)(m_TypeScrollView.clipOffset.x/280f);
-		m_GameControl.LoadGame(tType,2);
+		m_GameControl.LoadGame(tType,(int)GameControl.TextureState.Sheep);
 		
 		StartCoroutine(WaitTimeLobby(0.5f));
 	}

@@ -73,7 +73,7 @@ public class CheatControl : SubPanelControl
 		
         if (opened)
         {
-            SelectPanel((int)idx);
+            SelectPanel(idx);
         }
         else
         {
@@ -137,7 +137,7 @@ public class CheatControl : SubPanelControl
                 MjGameControl.instance.players[UnityEngine.Random.Range(1, 4)].Spy(6);
             }
         }
-        else if (idx == 1)
+        else if (idx == (int)P7ASave.CheatType.PickingCheat)
         {
             if (lastbutton.name == "DR001")
             {
@@ -166,7 +166,7 @@ public class CheatControl : SubPanelControl
                 flowerDrawn = true;
             }
         }
-        else if (idx == 2)
+        else if (idx == (int)P7ASave.CheatType.SpecialCheat)
         {
             if (lastbutton.name == "SP001")
             {
@@ -210,12 +210,12 @@ public class CheatControl : SubPanelControl
 
         if (lastbutton != null)
         {
-            lastbutton.back.spriteName = OFF[(int)idx];
+            lastbutton.back.spriteName = OFF[idx];
         }
         lastbutton = skill;
 
         descrption.text = TextLocalization.Language.text(skill.name) + '\n' + TextLocalization.Language.text(skill.name + "Des");
-        skill.back.spriteName = ON[(int)idx];
+        skill.back.spriteName = ON[idx];
         useButton.SetActive(true);
 
         if ((ZallaDexLogin.GameServer.ItemList[skill.name] == null) ||
@@ -232,7 +232,7 @@ public class CheatControl : SubPanelControl
 
             bool cond = false;
 
-            if (idx == 1)
+            if (idx == (int)P7ASave.CheatType.PickingCheat)
             {
                 cond = cheatDraw != CheatDraw.none || 
                     (flowerDrawn && skill.name == "DR005") ||
@@ -242,7 +242,7 @@ public class CheatControl : SubPanelControl
                         (availableSuit[3] && skill.name == "DR004") ||
                         (availableSuit[4] && skill.name == "DR005"));
             }
-            else if (idx == 2)
+            else if (idx == (int)P7ASave.CheatType.SpecialCheat)
             {
                 cond = (ShowDanger && skill.name == "SP001") || (SureWin && skill.name == "SP003") ||
                     (CannotLose && skill.name == "SP002") || (ChowAll && skill.name == "SP005");

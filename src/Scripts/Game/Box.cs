@@ -112,7 +112,7 @@ public class Box:MBehaviour
 		m_ValueTxt.effectColor = GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1];
 	
 		
-		if((int)GameControl.instantiate.m_PlayTexture == 1)
+		if(GameControl.instantiate.m_PlayTexture == (int)GameControl.TextureState.Lokki)
 		{
 			m_ChangeValue.SetColor(new Color(0.921f, 0.38f, 0f));
 			m_ChangeValue.effectColor = Color.white;
@@ -173,7 +173,7 @@ public class Box:MBehaviour
 		m_ValueTxt.effectColor = GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1];
 	
 		
-		if((int)GameControl.instantiate.m_PlayTexture == 1)
+		if(GameControl.instantiate.m_PlayTexture == (int)GameControl.TextureState.Lokki)
 		{
 			m_ChangeValue.SetColor(new Color(0.921f, 0.38f, 0f));
 			m_ChangeValue.effectColor = Color.white;
@@ -221,7 +221,7 @@ public class Box:MBehaviour
 		m_ValueTxt.SetColor(GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1]);
 		m_ValueTxt.effectColor = GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1];
 
-		if((int)GameControl.instantiate.m_PlayTexture == 1)
+		if(GameControl.instantiate.m_PlayTexture == (int)GameControl.TextureState.Lokki)
 		{
 			m_ChangeValue.SetColor(new Color(0.921f, 0.38f, 0f));
 			m_ChangeValue.effectColor = Color.white;

@@ -13,7 +13,7 @@ public class DailyVIPButt : MBehaviour
 	private static string ON = "TabBtnOn";
 	private static string OFF = "TabBtnOff_G";
 	
-	private bool Ebe;
+	private bool isSetUp;
 	
 	public void Setup()
 	{
@@ -55,7 +55,7 @@ public class DailyVIPButt : MBehaviour
 			}
 		}	
 		
-		Ebe = true;
+		isSetUp = true;
 	}
 	
 	private void Refresh()
@@ -102,7 +102,7 @@ public class DailyVIPButt : MBehaviour
 	
 	void OnEnable()
 	{
-		if(!Ebe)
+		if(!isSetUp)
 			Refresh();
 	}
 	

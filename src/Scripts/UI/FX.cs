@@ -44,7 +44,7 @@ public class FX : MonoBehaviour
 		BoxValue.SetColor(GameControl.instantiate.m_BoxValueColor[1]);
 		BoxValue.effectColor = GameControl.instantiate.m_BoxValueColor[1];
 		
-		if(i_PlayTexture == 1)
+		if(i_PlayTexture == (int)GameControl.TextureState.Lokki)
 		{
 			BoxIconValue.SetColor(new Color(0.921f, 0.38f, 0f));
 			BoxIconValue.effectColor = Color.white;
