@@ -15,8 +15,8 @@ public class TitlePanel : MBehaviour {
 			toInit = false;
 		}
 		int i = 0;
-		foreach(string trophy in titles){
-			spriteList[i].Setup(trophy);
+		foreach(string title in titles){
+			spriteList[i].Setup(title);
 			i++;
 		}
 	}
@@ -24,11 +24,11 @@ public class TitlePanel : MBehaviour {
 	void Init(){
 		titles = new List<string> (MjConfig.Instance.titleBack.Keys);
 		titles.Remove ("TLE00000");
-		int num = titles.Count;
+		int count = titles.Count;
 
-		spriteList = new TitleSprite[ num ];
+		spriteList = new TitleSprite[ count ];
 		spriteList[0] = template;
-		for(int i=1; i<num; i++){
+		for(int i=1; i<count; i++){
 			spriteList[i] = GameObject.Instantiate(template);
 			spriteList[i].transform.parent = template.transform.parent;
 			spriteList[i].transform.localScale = template.transform.localScale;

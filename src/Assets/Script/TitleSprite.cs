@@ -4,14 +4,14 @@ using UnityEngine;
 public class TitleSprite : MBehaviour {
 	public UISprite back;
 	public UISprite sprite;
-	private string trophy;
+	private string title;
 	
-	public void Setup(string _trophy)
+	public void Setup(string _title)
 	{
-		trophy = _trophy;
-		sprite.spriteName = trophy;
-		back.spriteName = MjConfig.Instance.titleBack[trophy];
-		if(GameServer.ItemList[trophy]==null) {
+		title = _title;
+		sprite.spriteName = title;
+		back.spriteName = MjConfig.Instance.titleBack[title];
+		if(GameServer.ItemList[title]==null) {
 			sprite.color = Color.gray;
 			back.color = Color.gray;
 		} else {
@@ -22,7 +22,7 @@ public class TitleSprite : MBehaviour {
 	
 	void OnPress(bool pressed){
 		if (pressed) {
-				UITooltip.Show (TextLocalization.Language.text (trophy));
+				UITooltip.Show (TextLocalization.Language.text (title));
 		}
 	}
 }

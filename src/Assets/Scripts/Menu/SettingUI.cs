@@ -462,13 +462,13 @@ public class SettingUI : MonoBehaviour
 			m_LangBtn.spriteName = "CircleBtn";
 			if(languages.Contains(SystemSettings.SettingData.instance.language))
 			{
-				int num = languages.FindIndex(x=>x == SystemSettings.SettingData.instance.language);
-				num += 1;
-				if(num >= languages.Count || num > 2)
+				int index = languages.FindIndex(x=>x == SystemSettings.SettingData.instance.language);
+				index += 1;
+				if(index >= languages.Count || index > 2)
 				{
-					num = 0;
+					index = 0;
 				}
-				SystemSettings.SettingData.instance.language = languages[num];
+				SystemSettings.SettingData.instance.language = languages[index];
 
 				if(GameStates.m_Network == GameStates.Network.On)
 				{

@@ -50,8 +50,8 @@ public class UIControl : MonoBehaviour
 	public SettingUI m_MenuUI;
 
 	private float m_time = 0.0f;
-	private bool m_EBP;
-	private bool m_BBP;
+	private bool m_EliminateBoxPressed;
+	private bool m_BackBoxPressed;
 
 	void Start () 
 	{
@@ -68,11 +68,11 @@ public class UIControl : MonoBehaviour
 
 	void Update ()
 	{
-		if(m_EBP || m_BBP)
+		if(m_EliminateBoxPressed || m_BackBoxPressed)
 		{
 			if(m_time >= 0.6f)
 			{
-				if(m_EBP)
+				if(m_EliminateBoxPressed)
 				{
 					UITooltip.Show("【[CCCC00]" + TextLocalization.Language.text("EliminateName") + "[-]】\n" + TextLocalization.Language.text("EliminateTxt"));
 				}
@@ -92,12 +92,12 @@ public class UIControl : MonoBehaviour
 	{
 		if(state)
 		{
-			m_EBP = true;
+			m_EliminateBoxPressed = true;
 			m_time = 0;
 		}
 		else
 		{
-			m_EBP = false;
+			m_EliminateBoxPressed = false;
 			UITooltip.Hide();
 		}
 	}
@@ -106,12 +106,12 @@ public class UIControl : MonoBehaviour
 	{
 		if(state)
 		{
-			m_BBP = true;
+			m_BackBoxPressed = true;
 			m_time = 0;
 		}
 		else
 		{
-			m_BBP = false;
+			m_BackBoxPressed = false;
 			UITooltip.Hide();
 		}
 	}

@@ -45,13 +45,13 @@ public class SendMail : MBehaviour
 	{
 		get
 		{
-			return this.coinSent + (long)Mathf.Ceil((float)this.coinSent * 0.05f);
+			return this.coinSent + (long)Mathf.Ceil(this.coinSent * 0.05f);
 		}
 	}
 	
 	private void OnEnable()
 	{
-		if ((long)SendMail.sendID > 100000000L)
+		if (SendMail.sendID > 100000000)
 		{
 			string str = SendMail.sendID.ToString();
 			this.receiverID.value = str.Substring(0, 3) + '.' + str.Substring(3, 3) + '.' + str.Substring(6, 3);
@@ -101,21 +101,21 @@ public class SendMail : MBehaviour
 
 	public void FixCoin()
 	{
-		long num = 0L;
+		long amount = 0L;
 		if (this.coin.value.Length < 1)
 		{
 			return;
 		}
-		long.TryParse(this.coin.value, out num);
-		if (num == 0L)
+		long.TryParse(this.coin.value, out amount);
+		if (amount == 0L)
 		{
 			return;
 		}
-		if (num < 0L)
+		if (amount < 0L)
 		{
-			num = -num;
+			amount = -amount;
 		}
-		this.coin.value = num.ToString();
+		this.coin.value = amount.ToString();
 	}
 	
 	public void Send()
