@@ -280,7 +280,7 @@ public class LobbyUI : MonoBehaviour {
 		m_SheepTexture.spriteName = (long)P7ASave.instance.BestSheepLevel <= 0 ? "22" : "2"+P7ASave.instance.BestSheepLevel.ToString() ;
 		
 		int tNumber = Mathf.RoundToInt(Mathf.Log(Mathf.Max(P7ASave.instance.BestSheepLevel,2),2)-1);
-		NguiUtil.SetColor(m_SheepTextureBG,GameControl.instantiate.m_BoxColor[tNumber > 15 ? 15 : tNumber]);
+		NguiUtil.SetColor(m_SheepTextureBG,GameControl.instance.m_BoxColor[tNumber > 15 ? 15 : tNumber]);
 		
 		if((int)P7ASave.instance.PlayCount >= 25)
 			m_5x5.SetActive(true);
@@ -448,7 +448,7 @@ public class LobbyUI : MonoBehaviour {
 		yield return new WaitForSeconds(v);
 		switch(GameStates.m_Mode) {
 		case GameStates.GameMode.General:
-			GameControl.instantiate.StartGame();
+			GameControl.instance.StartGame();
 			break;
 		case GameStates.GameMode.RankTime:
 			m_SelectUI.Open();

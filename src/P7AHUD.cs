@@ -35,7 +35,7 @@ public class P7AHUD : MonoBehaviour
     
 	public void Init()
 	{
-		UnlockBoot.instantiate.CheckUnLockTexture();
+		UnlockBoot.instance.CheckUnLockTexture();
 
         this.gameObject.SetActive(true);
         LobbyOnOff(true);
@@ -67,20 +67,20 @@ public class P7AHUD : MonoBehaviour
                 {
                     P7ASave.instance.isPlayGame = false;
                     GameStates.m_Mode = GameStates.GameMode.General;
-                    GameControl.instantiate.LoadGame(0,0);
+                    GameControl.instance.LoadGame(0,0);
                     StartCoroutine(WaitTimeHUD(0.2f));
                 }
                 else
                 {
                     GameStates.m_Mode = P7ASave.instance.isMode;
-                    GameControl.instantiate.LoadGame(P7ASave.instance.isSize,P7ASave.instance.istexture);
+                    GameControl.instance.LoadGame(P7ASave.instance.isSize,P7ASave.instance.istexture);
                     StartCoroutine(WaitTimeHUD(0.2f));
                 }
             }
             else
             {
                 GameStates.m_Mode = GameStates.GameMode.General;
-                GameControl.instantiate.LoadGame(0,0);
+                GameControl.instance.LoadGame(0,0);
                 StartCoroutine(WaitTimeHUD(0.2f));
             }
         }
@@ -99,20 +99,20 @@ public class P7AHUD : MonoBehaviour
             {
                 P7ASave.instance.isPlayGame = false;
                 GameStates.m_Mode = GameStates.GameMode.General;
-                GameControl.instantiate.LoadGame(0,0);
+                GameControl.instance.LoadGame(0,0);
                 StartCoroutine(WaitTimeHUD(0.2f));
             }
             else
             {
                 GameStates.m_Mode = P7ASave.instance.isMode;
-                GameControl.instantiate.LoadGame(P7ASave.instance.isSize,P7ASave.instance.istexture);
+                GameControl.instance.LoadGame(P7ASave.instance.isSize,P7ASave.instance.istexture);
                 StartCoroutine(WaitTimeHUD(0.2f));
             }
         }
         else
         {
             GameStates.m_Mode = GameStates.GameMode.General;
-            GameControl.instantiate.LoadGame(0,0);
+            GameControl.instance.LoadGame(0,0);
             StartCoroutine(WaitTimeHUD(0.2f));
         }
     }
@@ -123,11 +123,11 @@ public class P7AHUD : MonoBehaviour
         lobby.SetActive(false);
         if(P7ASave.instance.isPlayGame)
         {
-            GameControl.instantiate.OldStartGame();
+            GameControl.instance.OldStartGame();
         }
         else
         {
-            GameControl.instantiate.StartGame();
+            GameControl.instance.StartGame();
         }
         Loading.Hide();
         if(P7ASave.instance.isPlayGame)

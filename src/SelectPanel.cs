@@ -50,7 +50,7 @@ public class SelectPanel : MonoBehaviour
         Loading.Show(true);
         GameStates.m_Mode = GameStates.GameMode.RankMove;
         AdsController.SyviRixShowADS(false, false, false);
-        GameControl.instantiate.LoadGame(0, m_isTexture);
+        GameControl.instance.LoadGame(0, m_isTexture);
         StartCoroutine(WaitTimeSelect(0.5f));
     }
 
@@ -61,7 +61,7 @@ public class SelectPanel : MonoBehaviour
         Loading.Show(true);
         GameStates.m_Mode = GameStates.GameMode.Special;
         AdsController.SyviRixShowADS(false, false, false);
-        GameControl.instantiate.LoadGame(0, m_isTexture);
+        GameControl.instance.LoadGame(0, m_isTexture);
         StartCoroutine(WaitTimeSelect(0.5f));
     }
     
@@ -94,7 +94,7 @@ public class SelectPanel : MonoBehaviour
     IEnumerator WaitTimeSelect(float v)
     {
         yield return new WaitForSeconds(v);
-        GameControl.instantiate.StartGame();
+        GameControl.instance.StartGame();
         this.gameObject.SetActive(false);
         Loading.Hide();
     }

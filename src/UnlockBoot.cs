@@ -16,11 +16,11 @@ public class UnlockBoot : MonoBehaviour {
 
 
 
-	public static UnlockBoot instantiate = null;
+	public static UnlockBoot instance = null;
 	/// <summary>Initializes this instance.</summary>
 	public void Init()
 	{
-		instantiate = this;
+		instance = this;
 	}
 
 	/// <summary>Checks the un lock texture.</summary>
@@ -61,9 +61,9 @@ public class UnlockBoot : MonoBehaviour {
 	/// <param name="state">If set to <c>true</c> state.</param>
 	private void OnBackLobbyCheck( GameObject go , bool state )
 	{
-		GameControl.instantiate.m_UIControl.m_BackLobbyBtn.SetActive(true);
-		GameControl.instantiate.m_UIControl.m_BackMenuBtn.SetActive(true);
-		UnlockBoot.instantiate.gameObject.SetActive(false);
+		GameControl.instance.m_UIControl.m_BackLobbyBtn.SetActive(true);
+		GameControl.instance.m_UIControl.m_BackMenuBtn.SetActive(true);
+		UnlockBoot.instance.gameObject.SetActive(false);
 	}
 
 	/// <summary>Raises the eliminate item check event.</summary>
@@ -71,8 +71,8 @@ public class UnlockBoot : MonoBehaviour {
 	/// <param name="state">If set to <c>true</c> state.</param>
 	private void OnEliminateItemCheck( GameObject go , bool state)
 	{
-		GameControl.instantiate.m_UIControl.m_EliminateBoxBtn.SetActive(true);
-		UnlockBoot.instantiate.gameObject.SetActive(false);
+		GameControl.instance.m_UIControl.m_EliminateBoxBtn.SetActive(true);
+		UnlockBoot.instance.gameObject.SetActive(false);
 	}
 
 	/// <summary>Raises the back item check event.</summary>
@@ -80,8 +80,8 @@ public class UnlockBoot : MonoBehaviour {
 	/// <param name="state">If set to <c>true</c> state.</param>
 	private void OnBackItemCheck( GameObject go , bool state)
 	{
-		GameControl.instantiate.m_UIControl.m_BackBoxBtn.SetActive(true);
-		UnlockBoot.instantiate.gameObject.SetActive(false);
+		GameControl.instance.m_UIControl.m_BackBoxBtn.SetActive(true);
+		UnlockBoot.instance.gameObject.SetActive(false);
 	}
 
 	/// <summary>Raises the trophy check event.</summary>
@@ -89,16 +89,16 @@ public class UnlockBoot : MonoBehaviour {
 	/// <param name="state">If set to <c>true</c> state.</param>
 	private void OnTrophyCheck( GameObject go , bool state)
 	{
-		GameControl.instantiate.m_UIControl.m_TrophyMissionBtn.SetActive(true);
-		UnlockBoot.instantiate.gameObject.SetActive(false);
+		GameControl.instance.m_UIControl.m_TrophyMissionBtn.SetActive(true);
+		UnlockBoot.instance.gameObject.SetActive(false);
 	}
 	/// <summary>Raises the daily check event.</summary>
 	/// <param name="go">Go.</param>
 	/// <param name="state">If set to <c>true</c> state.</param>
 	private void OnDailyCheck( GameObject go , bool state)
 	{
-		GameControl.instantiate.m_UIControl.m_DailyMissionBtn.SetActive(true);
-		UnlockBoot.instantiate.gameObject.SetActive(false);
+		GameControl.instance.m_UIControl.m_DailyMissionBtn.SetActive(true);
+		UnlockBoot.instance.gameObject.SetActive(false);
 	}
 
 	/// <summary>UnLock this instance.</summary>
@@ -110,57 +110,57 @@ public class UnlockBoot : MonoBehaviour {
 		if( (int)P7ASave.instance.PlayCount == 1 )
 		{
 			TextEffect.Notice(TextLocalization.Language.text("unlocktxt0"));
-			instantiate.m_DailyBtn.SetActive(false);
-			instantiate.m_TrophyBtn.SetActive(true);
-			instantiate.m_BackItemBtn.SetActive(false);
-			instantiate.m_EliminateItemBtn.SetActive(false);
-			instantiate.m_BackLobbyBtn.SetActive(false);
-			instantiate.m_Arraw.transform.position = instantiate.m_TrophyBtn.transform.position;
-			instantiate.gameObject.SetActive(true);
+			instance.m_DailyBtn.SetActive(false);
+			instance.m_TrophyBtn.SetActive(true);
+			instance.m_BackItemBtn.SetActive(false);
+			instance.m_EliminateItemBtn.SetActive(false);
+			instance.m_BackLobbyBtn.SetActive(false);
+			instance.m_Arraw.transform.position = instance.m_TrophyBtn.transform.position;
+			instance.gameObject.SetActive(true);
 		}
 		else if( (int)P7ASave.instance.PlayCount == 3 )
 		{
 			TextEffect.Notice(TextLocalization.Language.text("unlocktxt1"));
-			instantiate.m_DailyBtn.SetActive(true);
-			instantiate.m_TrophyBtn.SetActive(false);
-			instantiate.m_BackItemBtn.SetActive(false);
-			instantiate.m_EliminateItemBtn.SetActive(false);
-			instantiate.m_BackLobbyBtn.SetActive(false);
-			instantiate.m_Arraw.transform.position = instantiate.m_DailyBtn.transform.position;
-			instantiate.gameObject.SetActive(true);
+			instance.m_DailyBtn.SetActive(true);
+			instance.m_TrophyBtn.SetActive(false);
+			instance.m_BackItemBtn.SetActive(false);
+			instance.m_EliminateItemBtn.SetActive(false);
+			instance.m_BackLobbyBtn.SetActive(false);
+			instance.m_Arraw.transform.position = instance.m_DailyBtn.transform.position;
+			instance.gameObject.SetActive(true);
 		}
 		else if( (int)P7ASave.instance.PlayCount == 5 )
 		{
 			TextEffect.Notice(TextLocalization.Language.text("unlocktxt2"));
-			instantiate.m_DailyBtn.SetActive(false);
-			instantiate.m_TrophyBtn.SetActive(false);
-			instantiate.m_BackItemBtn.SetActive(true);
-			instantiate.m_EliminateItemBtn.SetActive(false);
-			instantiate.m_BackLobbyBtn.SetActive(false);
-			instantiate.m_Arraw.transform.position = instantiate.m_BackItemBtn.transform.position;
-			instantiate.gameObject.SetActive(true);
+			instance.m_DailyBtn.SetActive(false);
+			instance.m_TrophyBtn.SetActive(false);
+			instance.m_BackItemBtn.SetActive(true);
+			instance.m_EliminateItemBtn.SetActive(false);
+			instance.m_BackLobbyBtn.SetActive(false);
+			instance.m_Arraw.transform.position = instance.m_BackItemBtn.transform.position;
+			instance.gameObject.SetActive(true);
 		}
 		else if( (int)P7ASave.instance.PlayCount == 7 )
 		{
 			TextEffect.Notice(TextLocalization.Language.text("unlocktxt3"));
-			instantiate.m_DailyBtn.SetActive(false);
-			instantiate.m_TrophyBtn.SetActive(false);
-			instantiate.m_BackItemBtn.SetActive(false);
-			instantiate.m_EliminateItemBtn.SetActive(true);
-			instantiate.m_BackLobbyBtn.SetActive(false);
-			instantiate.m_Arraw.transform.position = instantiate.m_EliminateItemBtn.transform.position;
-			instantiate.gameObject.SetActive(true);
+			instance.m_DailyBtn.SetActive(false);
+			instance.m_TrophyBtn.SetActive(false);
+			instance.m_BackItemBtn.SetActive(false);
+			instance.m_EliminateItemBtn.SetActive(true);
+			instance.m_BackLobbyBtn.SetActive(false);
+			instance.m_Arraw.transform.position = instance.m_EliminateItemBtn.transform.position;
+			instance.gameObject.SetActive(true);
 		}
 		else if( (int)P7ASave.instance.PlayCount == 10 )
 		{
 			TextEffect.Notice(TextLocalization.Language.text("unlocktxt4"));
-			instantiate.m_DailyBtn.SetActive(false);
-			instantiate.m_TrophyBtn.SetActive(false);
-			instantiate.m_BackItemBtn.SetActive(false);
-			instantiate.m_EliminateItemBtn.SetActive(false);
-			instantiate.m_BackLobbyBtn.SetActive(true);
-			instantiate.m_Arraw.transform.position = instantiate.m_BackLobbyBtn.transform.position;
-			instantiate.gameObject.SetActive(true);
+			instance.m_DailyBtn.SetActive(false);
+			instance.m_TrophyBtn.SetActive(false);
+			instance.m_BackItemBtn.SetActive(false);
+			instance.m_EliminateItemBtn.SetActive(false);
+			instance.m_BackLobbyBtn.SetActive(true);
+			instance.m_Arraw.transform.position = instance.m_BackLobbyBtn.transform.position;
+			instance.gameObject.SetActive(true);
 		}
 		else if( (int)P7ASave.instance.PlayCount == 15 )
 		{

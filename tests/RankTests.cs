@@ -161,7 +161,7 @@ public class RankTests : GameTest
 		Assert.True(Scene.atvice.m_NewTrophyMask[0].activeSelf);
 		Assert.Contains("NewMail", MasterAudio.playedSounds);
 
-		UICamera.Tap(UnlockBoot.instantiate.m_TrophyBtn.gameObject);
+		UICamera.Tap(UnlockBoot.instance.m_TrophyBtn.gameObject);
 		Assert.True(Scene.Tap("m_TrophyMissionBtn"));
 		Assert.False(Scene.atvice.m_NewTrophyMask[0].activeSelf);
 		TrophyButt[] b = Buttons(t);

@@ -25,7 +25,7 @@ public class Box:MBehaviour
 	
 	void OnClickEliminate(GameObject go)
 	{
-		if (GameControl.instantiate.m_State != GameControl.GameState.IsEliminateItem)
+		if (GameControl.instance.m_State != GameControl.GameState.IsEliminateItem)
 			return;
 
 		GameServer.Internetconnection(CheckOnline);
@@ -33,7 +33,7 @@ public class Box:MBehaviour
 	
 	void CheckOnline(string err, string message)
 	{
-		if(!GameControl.instantiate.m_EliminateCloseBtn.transform.parent.gameObject.activeInHierarchy)
+		if(!GameControl.instance.m_EliminateCloseBtn.transform.parent.gameObject.activeInHierarchy)
 			return;
 		
 		//無法連線
@@ -42,7 +42,7 @@ public class Box:MBehaviour
 			TextEffect.Notice(TextLocalization.Language.text("confirmResumeGame"));
 		}	else
 		{	
-			GameServer.statsQuery(new StatsQuery(StatsAction.spend, "gem", (int)GameControl.instantiate.m_CostGem2), CheckServer);
+			GameServer.statsQuery(new StatsQuery(StatsAction.spend, "gem", (int)GameControl.instance.m_CostGem2), CheckServer);
 		}
 			
 	}
@@ -56,12 +56,12 @@ public class Box:MBehaviour
 		{
 			MasterAudio.PlaySoundAndForget("EliminateBox");
 			
-			P7ASave.pay(InGameCurrency.gem, (int)GameControl.instantiate.m_CostGem2);
+			P7ASave.pay(InGameCurrency.gem, (int)GameControl.instance.m_CostGem2);
 			
 			int eliminateCost = TextLocalization.Language.text("item11") == "item11" ? 1 : int.Parse(TextLocalization.Language.text("item11"));
-			GameControl.instantiate.m_CostGem2 = (safeInt)((int)GameControl.instantiate.m_CostGem2 * eliminateCost);
+			GameControl.instance.m_CostGem2 = (safeInt)((int)GameControl.instance.m_CostGem2 * eliminateCost);
 			
-			GameControl.instantiate.m_UIControl.m_EliminateBoxTxt.text = GameControl.instantiate.m_CostGem2.ToString();
+			GameControl.instance.m_UIControl.m_EliminateBoxTxt.text = GameControl.instance.m_CostGem2.ToString();
 			
 			StartCoroutine(EliminateShow());
 		}
@@ -71,7 +71,7 @@ public class Box:MBehaviour
 	{	
 		m_Value = _Value;
 		
-		if((int)GameControl.instantiate.m_PlayTexture<=0)
+		if((int)GameControl.instance.m_PlayTexture<=0)
 		{
 			m_ValueTxt.SetActive(!_isQues);
 			m_QuesSpr.SetActive(_isQues);
@@ -85,7 +85,7 @@ public class Box:MBehaviour
 			m_QuesSpr.SetActive(_isQues);
 			
 			m_ChangeSpr.SetActive(!_isQues);
-			m_ChangeSpr.spriteName = GameControl.instantiate.m_PlayTexture.ToString() + m_Value.ToString();
+			m_ChangeSpr.spriteName = GameControl.instance.m_PlayTexture.ToString() + m_Value.ToString();
 			m_ChangeValue.SetActive(!_isQues);
 		}
 		
@@ -102,17 +102,17 @@ public class Box:MBehaviour
 		}
 		else
 		{
-			transform.GetComponent<UISprite>().SetColor(GameControl.instantiate.m_BoxColor[Mathf.RoundToInt(Mathf.Log(_Value, 2f) - 1) > 15 ? 15 : Mathf.RoundToInt(Mathf.Log(_Value, 2f) - 1)]);
+			transform.GetComponent<UISprite>().SetColor(GameControl.instance.m_BoxColor[Mathf.RoundToInt(Mathf.Log(_Value, 2f) - 1) > 15 ? 15 : Mathf.RoundToInt(Mathf.Log(_Value, 2f) - 1)]);
 			m_ValueTxt.text = _Value.ToString();
 			m_ChangeValue.text = _Value.ToString();
 			
 		}
 		
-		m_ValueTxt.SetColor(GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1]);
-		m_ValueTxt.effectColor = GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1];
+		m_ValueTxt.SetColor(GameControl.instance.m_BoxValueColor[_Value <= 4 ? 0 : 1]);
+		m_ValueTxt.effectColor = GameControl.instance.m_BoxValueColor[_Value <= 4 ? 0 : 1];
 	
 		
-		if(GameControl.instantiate.m_PlayTexture == (int)GameControl.TextureState.Lokki)
+		if(GameControl.instance.m_PlayTexture == (int)GameControl.TextureState.Lokki)
 		{
 			m_ChangeValue.SetColor(new Color(0.921f, 0.38f, 0f));
 			m_ChangeValue.effectColor = Color.white;
@@ -120,8 +120,8 @@ public class Box:MBehaviour
 		}
 		else
 		{
-			m_ChangeValue.SetColor(GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1]);
-			m_ChangeValue.effectColor = GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1];
+			m_ChangeValue.SetColor(GameControl.instance.m_BoxValueColor[_Value <= 4 ? 0 : 1]);
+			m_ChangeValue.effectColor = GameControl.instance.m_BoxValueColor[_Value <= 4 ? 0 : 1];
 			m_ChangeValue.effectDistance = new Vector2(0.5f, 0.5f);
 		}
 
@@ -132,7 +132,7 @@ public class Box:MBehaviour
 	public void Create(int _Value, bool _isQues = false)
 	{
 		m_Value = _Value;
-		if((int)GameControl.instantiate.m_PlayTexture<=0)
+		if((int)GameControl.instance.m_PlayTexture<=0)
 		{
 			m_ValueTxt.SetActive(!_isQues);
 			m_QuesSpr.SetActive(_isQues);
@@ -146,7 +146,7 @@ public class Box:MBehaviour
 			m_QuesSpr.SetActive(_isQues);
 			
 			m_ChangeSpr.SetActive(!_isQues);
-			m_ChangeSpr.spriteName = GameControl.instantiate.m_PlayTexture.ToString() + m_Value.ToString();
+			m_ChangeSpr.spriteName = GameControl.instance.m_PlayTexture.ToString() + m_Value.ToString();
 			m_ChangeValue.SetActive(!_isQues);
 		}
 		
@@ -163,17 +163,17 @@ public class Box:MBehaviour
 		}
 		else
 		{
-			transform.GetComponent<UISprite>().SetColor(GameControl.instantiate.m_BoxColor[Mathf.RoundToInt(Mathf.Log(_Value, 2f) - 1) > 15 ? 15 : Mathf.RoundToInt(Mathf.Log(_Value, 2f) - 1)]);
+			transform.GetComponent<UISprite>().SetColor(GameControl.instance.m_BoxColor[Mathf.RoundToInt(Mathf.Log(_Value, 2f) - 1) > 15 ? 15 : Mathf.RoundToInt(Mathf.Log(_Value, 2f) - 1)]);
 			m_ValueTxt.text = _Value.ToString();
 			m_ChangeValue.text = _Value.ToString();
 			
 		}
 		
-		m_ValueTxt.SetColor(GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1]);
-		m_ValueTxt.effectColor = GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1];
+		m_ValueTxt.SetColor(GameControl.instance.m_BoxValueColor[_Value <= 4 ? 0 : 1]);
+		m_ValueTxt.effectColor = GameControl.instance.m_BoxValueColor[_Value <= 4 ? 0 : 1];
 	
 		
-		if(GameControl.instantiate.m_PlayTexture == (int)GameControl.TextureState.Lokki)
+		if(GameControl.instance.m_PlayTexture == (int)GameControl.TextureState.Lokki)
 		{
 			m_ChangeValue.SetColor(new Color(0.921f, 0.38f, 0f));
 			m_ChangeValue.effectColor = Color.white;
@@ -181,8 +181,8 @@ public class Box:MBehaviour
 		}
 		else
 		{
-			m_ChangeValue.SetColor(GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1]);
-			m_ChangeValue.effectColor = GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1];
+			m_ChangeValue.SetColor(GameControl.instance.m_BoxValueColor[_Value <= 4 ? 0 : 1]);
+			m_ChangeValue.effectColor = GameControl.instance.m_BoxValueColor[_Value <= 4 ? 0 : 1];
 			m_ChangeValue.effectDistance = new Vector2(0.5f, 0.5f);
 		}
 
@@ -195,7 +195,7 @@ public class Box:MBehaviour
 	{
 		m_Value = _Value;
 		
-		if((int)GameControl.instantiate.m_PlayTexture<=0)
+		if((int)GameControl.instance.m_PlayTexture<=0)
 		{
 			m_ValueTxt.SetActive(true);
 			m_QuesSpr.SetActive(false);
@@ -209,19 +209,19 @@ public class Box:MBehaviour
 			m_QuesSpr.SetActive(false);
 			
 			m_ChangeSpr.SetActive(true);
-			m_ChangeSpr.spriteName = GameControl.instantiate.m_PlayTexture.ToString() + m_Value.ToString();
+			m_ChangeSpr.spriteName = GameControl.instance.m_PlayTexture.ToString() + m_Value.ToString();
 			m_ChangeValue.SetActive(true);
 		}
 		
-		transform.GetComponent<UISprite>().SetColor(GameControl.instantiate.m_BoxColor[Mathf.RoundToInt(Mathf.Log(_Value, 2f) - 1) > 15 ? 15 : Mathf.RoundToInt(Mathf.Log(_Value, 2f) - 1)]);
+		transform.GetComponent<UISprite>().SetColor(GameControl.instance.m_BoxColor[Mathf.RoundToInt(Mathf.Log(_Value, 2f) - 1) > 15 ? 15 : Mathf.RoundToInt(Mathf.Log(_Value, 2f) - 1)]);
 		m_ValueTxt.text = _Value.ToString();
 		m_ChangeValue.text = _Value.ToString();
 		
 
-		m_ValueTxt.SetColor(GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1]);
-		m_ValueTxt.effectColor = GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1];
+		m_ValueTxt.SetColor(GameControl.instance.m_BoxValueColor[_Value <= 4 ? 0 : 1]);
+		m_ValueTxt.effectColor = GameControl.instance.m_BoxValueColor[_Value <= 4 ? 0 : 1];
 
-		if(GameControl.instantiate.m_PlayTexture == (int)GameControl.TextureState.Lokki)
+		if(GameControl.instance.m_PlayTexture == (int)GameControl.TextureState.Lokki)
 		{
 			m_ChangeValue.SetColor(new Color(0.921f, 0.38f, 0f));
 			m_ChangeValue.effectColor = Color.white;
@@ -229,8 +229,8 @@ public class Box:MBehaviour
 		}
 		else
 		{
-			m_ChangeValue.SetColor(GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1]);
-			m_ChangeValue.effectColor = GameControl.instantiate.m_BoxValueColor[_Value <= 4 ? 0 : 1];
+			m_ChangeValue.SetColor(GameControl.instance.m_BoxValueColor[_Value <= 4 ? 0 : 1]);
+			m_ChangeValue.effectColor = GameControl.instance.m_BoxValueColor[_Value <= 4 ? 0 : 1];
 			m_ChangeValue.effectDistance = new Vector2(0.5f, 0.5f);
 		}
 		
@@ -304,12 +304,12 @@ public class Box:MBehaviour
 		}
 		
 		Close();
-		GameControl.instantiate.EliminateBox((int)m_nowX, (int)m_nowY);
+		GameControl.instance.EliminateBox((int)m_nowX, (int)m_nowY);
 	}
 	
 	void SetSize()
 	{
-		switch(GameControl.instantiate.m_Size)
+		switch(GameControl.instance.m_Size)
 		{
 		case 0:
 			transform.GetComponent<UISprite>().width = 150;

@@ -41,8 +41,8 @@ public class FX : MonoBehaviour
 		if(i_PlayTexture>0)
 			BoxIcon.spriteName = i_PlayTexture.ToString() + i_Value.ToString();
 		
-		BoxValue.SetColor(GameControl.instantiate.m_BoxValueColor[1]);
-		BoxValue.effectColor = GameControl.instantiate.m_BoxValueColor[1];
+		BoxValue.SetColor(GameControl.instance.m_BoxValueColor[1]);
+		BoxValue.effectColor = GameControl.instance.m_BoxValueColor[1];
 		
 		if(i_PlayTexture == (int)GameControl.TextureState.Lokki)
 		{
@@ -52,12 +52,12 @@ public class FX : MonoBehaviour
 		}
 		else
 		{
-			BoxIconValue.SetColor(GameControl.instantiate.m_BoxValueColor[1]);
-			BoxIconValue.effectColor = GameControl.instantiate.m_BoxValueColor[1];
+			BoxIconValue.SetColor(GameControl.instance.m_BoxValueColor[1]);
+			BoxIconValue.effectColor = GameControl.instance.m_BoxValueColor[1];
 			BoxIconValue.effectDistance = new Vector2(0.5f, 0.5f);
 		}
 		
-		BoxBG.SetColor(GameControl.instantiate.m_BoxColor[Mathf.RoundToInt(Mathf.Log(i_Value, 2f) - 1) > 15 ? 15 : Mathf.RoundToInt(Mathf.Log(i_Value, 2f) - 1)]);
+		BoxBG.SetColor(GameControl.instance.m_BoxColor[Mathf.RoundToInt(Mathf.Log(i_Value, 2f) - 1) > 15 ? 15 : Mathf.RoundToInt(Mathf.Log(i_Value, 2f) - 1)]);
 		BoxBG.SetActive(true);
 
 		MasterAudio.PlaySoundAndForget("BoxEffectShow");

@@ -10,7 +10,7 @@ public class GameControl : MBehaviour {
 
     #region 變數宣告
 
-    public static GameControl instantiate;
+    public static GameControl instance;
     // 遊戲狀態
     public GameState m_State;
 
@@ -130,7 +130,7 @@ public class GameControl : MBehaviour {
     #region public method
     // 遊戲初始化方塊
     public void Init() {
-        instantiate = this;
+        instance = this;
         InitBox();
         InitOther();
         m_UnLockControl.Init();

@@ -280,14 +280,14 @@ public class UIControl : MonoBehaviour
 			Loading.Show(value);
 			P7ASave.instance.isPlayGame = false;
 			P7ASave.save();
-			if((int)GameControl.instantiate.m_PlayTexture != (int)GameControl.TextureState.MainCatBlue)
+			if((int)GameControl.instance.m_PlayTexture != (int)GameControl.TextureState.MainCatBlue)
 			{
 				MasterAudio.ChangePlaylistByName("BGM", true);
 			}
 
 			if(GameStates.m_Network == GameStates.Network.On)
 			{
-				GameControl.instantiate.BeforReportBattle();
+				GameControl.instance.BeforReportBattle();
 			}
 			StartCoroutine(WaitTimeBack(0.5f));
 		}
@@ -301,7 +301,7 @@ public class UIControl : MonoBehaviour
 	{
 		GameStates.m_Mode = GameStates.GameMode.No;
 		yield return new WaitForSeconds(v);
-		GameControl.instantiate.BackMenu();
+		GameControl.instance.BackMenu();
 		P7AHUD.instance.LobbyOnOff(true);
 	}
 
